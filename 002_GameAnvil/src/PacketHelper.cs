@@ -1,0 +1,61 @@
+namespace GameAnvil
+{
+    using Com.Privilix.Gameanvilcore.Protocol;
+    using Google.Protobuf;
+    using GameAnvil.Exceptions;
+    using System;
+    using System.Collections.Generic;
+    using System.Reflection;
+
+    public static class PacketHelper
+    {
+            internal const string ParserPropertyKey = "Parser";
+
+        internal static Payload ToBasePayload(this Packet packet) => 
+            new Payload { MsgId = packet.GetMsgId(), Data = ByteString.CopyFrom(packet.GetBytes()), Priority = packet.GetPriority() };
+
+        internal static IEnumerable<Payload> ToBasePayloads(this ICollection<Packet> packets)
+        {
+            List<Payload> list = new List<Payload>();
+            foreach (Packet packet in packets)
+            {
+                list.Add(packet.ToBasePayload());
+            }
+            return list;
+        }
+
+        internal static Packet ToPacket(this ICollection<Packet> packets)
+        {
+            // All packets go out as one MultiMessage, and the payloads keep the collection's
+            // enumeration order.
+            MultiMessage message = new MultiMessage();
+            message.Payload.AddRange(packets.ToBasePayloads());
+            return new Packet((IMessage) message);
+        }
+
+        public static T GetMessage<T>(this Packet packet) where T: IMessage =>
+            (T) packet.GetMessage(typeof(T));
+
+        public static IMessage GetMessage(this Packet packet, System.Type type)
+        {
+            // The type must be a generated protobuf message with a public static Parser property,
+            // which is read without an instance.
+            MessageParser parser = (MessageParser) type.GetProperty(ParserPropertyKey).GetValue(null, null);
+            try
+            {
+                // Compressed packets are decompressed first, so the parser always gets the
+                // uncompressed bytes.
+                return parser.ParseFrom(packet.IsCompress() ? packet.Decompress().GetBytes() : packet.GetBytes());
+            }
+            catch (InvalidProtocolBufferException exception)
+            {
+                // Only protobuf parse errors are wrapped here; the original stays as the inner
+                // exception, with the message name and id added.
+                throw new ParseInvalidProtocol($"An exception occurred during protocol parsing - MsgName : {packet.GetMessageName()}, MsgId : {packet.GetMsgId()}, errorMsg : {exception.Message}", exception);
+            }
+        }
+
+        public static string GetMessageName(this Packet packet) => 
+            ProtocolManager.GetInstance().GetMessageName(packet);
+    }
+}
