@@ -3,6 +3,7 @@ namespace GameAnvil
 
     using Com.Privilix.Gameanvilcore.Protocol;
     using GameAnvil.Defines;
+    using ErrorCode = GameAnvil.Defines.ErrorCode;
     using GameAnvil.Exceptions;
     using GameAnvil.Internal;
     using GameAnvil.Network;
@@ -141,9 +142,8 @@ namespace GameAnvil
 
         internal void InternalRequest(Packet packet, Delegate callback)
         {
-            // A null or empty service name targets a random instance of the service instead of a
-            // named one.
-            var targetType = string.IsNullOrEmpty(this.serviceName) ? TargetType.SERVICE_RANDOM : TargetType.SERVICE;
+            // User traffic goes to the game user, whatever the service name.
+            var targetType = TargetType.GameUser;
             this.InternalRequest(targetType, packet, callback);
         }
 
@@ -179,7 +179,7 @@ namespace GameAnvil
           */
         public virtual void Send(Packet packet)
         {
-            var targetType = string.IsNullOrEmpty(this.serviceName) ? TargetType.SERVICE_RANDOM : TargetType.SERVICE;
+            var targetType = TargetType.GameUser;
             this.InternalSend(targetType, packet);
         }
 

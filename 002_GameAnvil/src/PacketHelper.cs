@@ -11,12 +11,12 @@ namespace GameAnvil
     {
             internal const string ParserPropertyKey = "Parser";
 
-        internal static Payload ToBasePayload(this Packet packet) => 
-            new Payload { MsgId = packet.GetMsgId(), Data = ByteString.CopyFrom(packet.GetBytes()), Priority = packet.GetPriority() };
+        internal static global::Com.Privilix.Gameanvilcore.Protocol.Payload ToBasePayload(this Packet packet) => 
+            new global::Com.Privilix.Gameanvilcore.Protocol.Payload { MsgId = packet.GetMsgId(), Data = ByteString.CopyFrom(packet.GetBytes()), Priority = packet.GetPriority() };
 
-        internal static IEnumerable<Payload> ToBasePayloads(this ICollection<Packet> packets)
+        internal static IEnumerable<global::Com.Privilix.Gameanvilcore.Protocol.Payload> ToBasePayloads(this ICollection<Packet> packets)
         {
-            List<Payload> list = new List<Payload>();
+            List<global::Com.Privilix.Gameanvilcore.Protocol.Payload> list = new List<global::Com.Privilix.Gameanvilcore.Protocol.Payload>();
             foreach (Packet packet in packets)
             {
                 list.Add(packet.ToBasePayload());

@@ -19,7 +19,7 @@ namespace GameAnvil.Connection
             this.connectionAgent = connectionAgent;
         }
 
-        public override void OnError(GameAnvil.Defines.ErrorCode errorCode)
+        public override void OnError(GameAnvil.Defines.ErrorCode errorCode, Delegate instantCallback)
         {
             // Errors go to the connection agent's listeners along with this handler's command.
             connectionAgent.onErrorCommandListeners(connectionAgent, errorCode, GetCommand());

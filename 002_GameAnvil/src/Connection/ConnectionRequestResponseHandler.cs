@@ -1,11 +1,9 @@
-using GameAnvil.Util;
 using GameAnvil.Connection;
 using GameAnvil.Connection.Defines;
 using GameAnvil.Connection.Interface;
 using CoreProtocol = Com.Privilix.Gameanvilcore.Protocol;
 using GameAnvil.Internal;
 using GameAnvil.Network;
-using static Com.Privilix.Gameanvilcore.Protocol.SessionConstant;
 
 namespace GameAnvil.Connection
 {

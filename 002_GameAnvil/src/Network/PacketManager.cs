@@ -6,6 +6,7 @@ using GameAnvil.Defines;
 using GameAnvil.Exceptions;
 using GameAnvil.Internal;
 using Com.Privilix.Gameanvilcore.Protocol;
+using ErrorCode = GameAnvil.Defines.ErrorCode;
 
 namespace GameAnvil.Network
 {

@@ -2,14 +2,10 @@ using System;
 using System.Collections.Generic;
 using GameAnvil.User.Command;
 using GameAnvil.Connection;
-using GameAnvil.Cryption;
 using GameAnvil.Defines;
-using GameAnvil.Event;
 using GameAnvil.Exceptions;
 using GameAnvil.Internal;
-using GameAnvil.Packet;
 using GameAnvil.User.Interface;
-using GameAnvil.User.Message;
 using Google.Protobuf;
 
 namespace GameAnvil.User
@@ -830,7 +826,7 @@ namespace GameAnvil.User
             GetCommandHandler<LogoutHandler>().Logout(onLogout);
         }
 
-        public override void Request(Packet.Packet packet)
+        public override void Request(Packet packet)
         {
             // Raw packets are blocked by the same rule as the named commands, so nothing can be
             // sent while a match is pending.
@@ -838,7 +834,7 @@ namespace GameAnvil.User
             base.Request(packet);
         }
 
-        public override void Request(List<Packet.Packet> packetList)
+        public override void Request(List<Packet> packetList)
         {
             // The count is read to build the API name, so packetList must not be null even when
             // the check would pass.
@@ -846,7 +842,7 @@ namespace GameAnvil.User
             base.Request(packetList);
         }
 
-        public override void Send(Packet.Packet packet)
+        public override void Send(Packet packet)
         {
             // Send is gated the same way as Request, so one-way messages are also refused during
             // matching.
@@ -854,7 +850,7 @@ namespace GameAnvil.User
             base.Send(packet);
         }
 
-        public override void Send(List<Packet.Packet> packetList)
+        public override void Send(List<Packet> packetList)
         {
             // packetList must not be null here either, because Count is read first.
             this.CheckNotMatching($"Send, packetList.count={packetList.Count}");

@@ -16,7 +16,7 @@ namespace GameAnvil.User
             this.userAgent = userAgent;
         }
 
-        public override void OnError(ErrorCode errorCode)
+        public override void OnError(ErrorCode errorCode, System.Delegate instantCallback)
         {
             // Reports the failure to the agent's error listeners, tagged with the subclass's
             // command so listeners can tell which request failed.

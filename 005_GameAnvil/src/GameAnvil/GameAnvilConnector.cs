@@ -6,7 +6,6 @@ using GameAnvil.Defines;
 using GameAnvil.Exceptions;
 using GameAnvil.Internal;
 using GameAnvil.Internal.Sockets;
-using GameAnvil.Logger;
 using Google.Protobuf;
 using Google.Protobuf.Reflection;
 using Protocol = Com.Privilix.Gameanvil.Protocol;
@@ -111,7 +110,7 @@ namespace GameAnvil
             return Connect(Host, Port);
         }
 
-        public Task<Result<ResultCodeAuth, AuthenticationResult>> Authentication(Payload payload)
+        public Task<ErrorResult<ResultCodeAuth, AuthenticationResult>> Authentication(Payload payload)
         {
             if (string.IsNullOrEmpty(DeviceId))
             {
@@ -133,27 +132,27 @@ namespace GameAnvil
             return Authentication(DeviceId, AccountId, Password, payload);
         }
 
-        public async Task<Result<ResultCodeAuth, AuthenticationResult>> ConnectAndAuthentication(Payload payload = null)
+        public async Task<ErrorResult<ResultCodeAuth, AuthenticationResult>> ConnectAndAuthentication(Payload payload = null)
         {
             await Connect();
             return await Authentication(payload);
         }
 
-        public async Task<Result<ResultCodeAuth, AuthenticationResult>> ConnectAndAuthentication(string ipOrHost,
+        public async Task<ErrorResult<ResultCodeAuth, AuthenticationResult>> ConnectAndAuthentication(string ipOrHost,
             int port, string deviceId, string accountId, string password, Payload payload = null)
         {
             await Connect(ipOrHost, port);
             return await Authentication(deviceId, accountId, password, payload);
         }
 
-        public async Task<Result<ResultCodeAuth, AuthenticationResult>> ConnectSecureAndAuthentication(string ipOrHost,
+        public async Task<ErrorResult<ResultCodeAuth, AuthenticationResult>> ConnectSecureAndAuthentication(string ipOrHost,
             int port, string deviceId, string accountId, string password, Payload payload = null)
         {
             await ConnectSecure(ipOrHost, port);
             return await Authentication(deviceId, accountId, password, payload);
         }
 
-        public virtual async Task<Result<ResultCodeAuth, AuthenticationResult>> Authentication(string deviceId,
+        public virtual async Task<ErrorResult<ResultCodeAuth, AuthenticationResult>> Authentication(string deviceId,
             string accountId, string password, Payload payload = null)
         {
             var authentication = new Protocol.AuthenticationReq
@@ -428,7 +427,7 @@ namespace GameAnvil
             }
         }
 
-        public virtual async Task<Result<ResultCodeAllChannelCountInfo, Dictionary<string, ChannelCountResult>>>
+        public virtual async Task<ErrorResult<ResultCodeAllChannelCountInfo, Dictionary<string, ChannelCountResult>>>
             GetAllChannelCountInfo(string serviceName)
         {
             var request = new Protocol.GetAllChannelCountInfoReq
@@ -449,7 +448,7 @@ namespace GameAnvil
             return Result.New(errorCode, dictionary);
         }
 
-        public virtual async Task<Result<ResultCodeAllChannelInfo, ChannelInfoResult>> GetAllChannelInfo(
+        public virtual async Task<ErrorResult<ResultCodeAllChannelInfo, ChannelInfoResult>> GetAllChannelInfo(
             string serviceName)
         {
             var request = new Protocol.GetAllChannelInfoReq
@@ -474,7 +473,7 @@ namespace GameAnvil
                 new ChannelInfoResult(dictionary));
         }
 
-        public virtual async Task<Result<ResultCodeChannelCountInfo, ChannelCountResult>> GetChannelCountInfo(
+        public virtual async Task<ErrorResult<ResultCodeChannelCountInfo, ChannelCountResult>> GetChannelCountInfo(
             string serviceName, string channelId)
         {
             var request = new Protocol.GetChannelCountInfoReq
@@ -500,7 +499,7 @@ namespace GameAnvil
             return Result.New((ResultCodeChannelCountInfo) errorCode, channelCountResult);
         }
 
-        public virtual async Task<Result<ResultCodeChannelInfo, Payload>> GetChannelInfo(string serviceName,
+        public virtual async Task<ErrorResult<ResultCodeChannelInfo, Payload>> GetChannelInfo(string serviceName,
             string channelId)
         {
             var request = new Protocol.GetChannelInfoReq
@@ -520,7 +519,7 @@ namespace GameAnvil
             return Result.New((ResultCodeChannelInfo) internalPacket.ErrorCode, result);
         }
 
-        public virtual async Task<Result<ResultCodeChannelList, List<string>>> GetChannelList(string serviceName)
+        public virtual async Task<ErrorResult<ResultCodeChannelList, List<string>>> GetChannelList(string serviceName)
         {
             var request = new Protocol.GetChannelListReq
             {
@@ -572,27 +571,27 @@ namespace GameAnvil
             PacketManager.Send(internalPacket);
         }
 
-        public virtual Task<Result<ResultCode, TResponse>> Request<TResponse>(IMessage message,
+        public virtual Task<ErrorResult<ResultCode, TResponse>> Request<TResponse>(IMessage message,
             CancellationToken token = default) where TResponse : class, IMessage, new()
         {
             var packet = Packet.MakePacket(message);
             return Request<TResponse>(packet, token);
         }
 
-        public virtual Task<Result<ResultCode, TResponse>> Request<TResponse>(Packet packet,
+        public virtual Task<ErrorResult<ResultCode, TResponse>> Request<TResponse>(Packet packet,
             CancellationToken token = default) where TResponse : class, IMessage, new()
         {
             var internalPacket = MakeInternalPacket(packet);
             return PacketManager.RequestForConnectorUser<TResponse>(internalPacket, token);
         }
 
-        public virtual Task<Result<ResultCode, Packet>> Request(IMessage message, CancellationToken token = default)
+        public virtual Task<ErrorResult<ResultCode, Packet>> Request(IMessage message, CancellationToken token = default)
         {
             var packet = Packet.MakePacket(message);
             return Request(packet, token);
         }
 
-        public virtual Task<Result<ResultCode, Packet>> Request(Packet packet, CancellationToken token = default)
+        public virtual Task<ErrorResult<ResultCode, Packet>> Request(Packet packet, CancellationToken token = default)
         {
             var internalPacket = MakeInternalPacket(packet);
             return PacketManager.RequestForConnectorUser(internalPacket, token);
@@ -620,7 +619,8 @@ namespace GameAnvil
             return new InternalPacket(new Protocol.Header
             {
                 MsgId = packet.GetMsgId(),
-                TargetType = Protocol.TargetType.GatewayConnection
+                TargetType = Protocol.TargetType.GatewayConnection,
+                DecompressSize = packet.GetDecompressSize()
             }, packet);
         }
 

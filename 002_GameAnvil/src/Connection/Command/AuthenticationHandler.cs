@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GameAnvil.Util;
 using GameAnvil.Defines;
 using GameAnvil.Connection;
 using GameAnvil.Connection.Defines;
@@ -7,7 +6,6 @@ using GameAnvil.Connection.Interface;
 using CoreProtocol = Com.Privilix.Gameanvilcore.Protocol;
 using GameAnvil.Internal;
 using GameAnvil.Network;
-using static Com.Privilix.Gameanvilcore.Protocol.SessionConstant;
 
 namespace GameAnvil.Connection.Command
 {

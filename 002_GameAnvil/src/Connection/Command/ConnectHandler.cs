@@ -6,7 +6,6 @@ using GameAnvil.Connection.Interface;
 using GameAnvil.Defines;
 using GameAnvil.Internal;
 using GameAnvil.Network;
-using GameAnvil.Protocol;
 using GameAnvil.Socket;
 
 namespace GameAnvil.Connection.Command
@@ -96,7 +95,7 @@ namespace GameAnvil.Connection.Command
 			    {
 					core.logger.Info(string.Format(">>Connect fail. {0}", e.Message));
 					// Clears the connecting flag and queue so a later Connect call is not rejected
-					// as CONNECT_FAIL_DUE_TO_CONNECTING.
+					// as CONNECT_ALREADY_REQUEST.
 					core.communicator.SetConnecting(false);
 					connectionAgent.packetManager.FlushQueue();
 					dispatchResultWithLog(instantCallback, ResultCodeConnect.CONNECT_FAIL);
@@ -105,9 +104,9 @@ namespace GameAnvil.Connection.Command
 		    }
 		    else
 		    {
-			    // Connecting is checked first, so a pending attempt reports DUE_TO_CONNECTING even
+			    // Connecting is checked first, so a pending attempt reports ALREADY_REQUEST even
 			    // if also connected.
-			    ResultCodeConnect resultCodeConnect = core.communicator.IsConnecting() ? ResultCodeConnect.CONNECT_FAIL_DUE_TO_CONNECTING : ResultCodeConnect.CONNECT_FAIL_ALREADY_CONNECTED;
+			    ResultCodeConnect resultCodeConnect = core.communicator.IsConnecting() ? ResultCodeConnect.CONNECT_ALREADY_REQUEST : ResultCodeConnect.CONNECT_ALREADY_CONNECTED;
 			    dispatchResultWithLog(instantCallback, resultCodeConnect);
 			    return false;
 		    }
@@ -165,7 +164,7 @@ namespace GameAnvil.Connection.Command
 			    core.communicator.UpdatePacketTimeout();
 		    }
 
-		    return dispatchResult((DelConnectionOnConnect) instantCallback, internalConnect.Result ? ResultCodeConnect.SUCCESS : ResultCodeConnect.FAIL);
+		    return dispatchResult((DelConnectionOnConnect) instantCallback, internalConnect.Result ? ResultCodeConnect.CONNECT_SUCCESS : ResultCodeConnect.CONNECT_FAIL);
 	    }
 
 	    public override void OnError(GameAnvil.Defines.ErrorCode errorCode, Delegate instantCallback)
@@ -174,7 +173,7 @@ namespace GameAnvil.Connection.Command
 		    // only to the error listeners.
 		    if (core.config.useArgumentDelegateOrListenersOnError)
 		    {
-			    if (!dispatchResult((DelConnectionOnConnect) instantCallback, errorCode == GameAnvil.Defines.ErrorCode.SUCCESS ? ResultCodeConnect.SUCCESS : ResultCodeConnect.FAIL))
+			    if (!dispatchResult((DelConnectionOnConnect) instantCallback, errorCode == GameAnvil.Defines.ErrorCode.SUCCESS ? ResultCodeConnect.CONNECT_SUCCESS : ResultCodeConnect.CONNECT_FAIL))
 			    {
 				    core.logger.Error(string.Format("There is no listeners for command {0}. error is ignored.", (object)Commands.CONNECT));
 			    }

@@ -4,7 +4,6 @@ using GameAnvil.Connection.Interface;
 using GameAnvil.Defines;
 using GameAnvil.Internal;
 using GameAnvil.Network;
-using GameAnvil.Protocol;
 using GameAnvil.User;
 
 namespace GameAnvil.Connection.Command

@@ -1,4 +1,3 @@
-using GameAnvil.Util;
 using GameAnvil.Defines;
 using GameAnvil.Connection;
 using GameAnvil.Connection.Defines;
@@ -6,7 +5,6 @@ using GameAnvil.Connection.Interface;
 using CoreProtocol = Com.Privilix.Gameanvilcore.Protocol;
 using GameAnvil.Internal;
 using GameAnvil.Network;
-using static Com.Privilix.Gameanvilcore.Protocol.SessionConstant;
 
 namespace GameAnvil.Connection.Command
 {

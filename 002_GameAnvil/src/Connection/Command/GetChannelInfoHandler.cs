@@ -5,7 +5,6 @@ using GameAnvil.Connection.Interface;
 using GameAnvil.Defines;
 using GameAnvil.Internal;
 using GameAnvil.Network;
-using GameAnvil.Protocol;
 
 namespace GameAnvil.Connection.Command
 {

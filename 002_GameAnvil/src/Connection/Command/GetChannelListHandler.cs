@@ -6,7 +6,6 @@ using GameAnvil.Connection.Interface;
 using GameAnvil.Defines;
 using GameAnvil.Internal;
 using GameAnvil.Network;
-using GameAnvil.Protocol;
 using System.Linq;
 
 namespace GameAnvil.Connection.Command

@@ -52,7 +52,7 @@ namespace GameAnvil.User.Command
 
             // Join state is set before any listener runs, so listeners already see the user in the
             // room. Failed creations leave the join state unchanged.
-            if (errorCode == Com.Privilix.Gameanvilcore.Protocol.ErrorCode.SUCCESS)
+            if (errorCode == Com.Privilix.Gameanvilcore.Protocol.ErrorCode.Success)
             {
                 userAgent.SetJoinRoom(true, createRoomRes.RoomId);
             }

@@ -1,14 +1,10 @@
 using System;
 using Com.Privilix.Gameanvilcore.Protocol;
 using GameAnvil.Defines;
-using GameAnvil.Internal.Network;
 using GameAnvil.Internal;
 using GameAnvil.Network;
 using GameAnvil.User.Defines;
 using GameAnvil.User.Interface;
-using GameAnvil.User.Payload;
-using GameAnvil.User.Error;
-using UserErrorCode = GameAnvil.User.Error.ErrorCode;
 
 namespace GameAnvil.User.Command
 {
@@ -23,13 +19,13 @@ namespace GameAnvil.User.Command
 
         protected override Commands GetCommand() { return Commands.JOIN_ROOM; }
 
-        public void JoinRoom(string roomType, int roomId, string matchingUserCategory, Payload.Payload payload, DelUserOnJoinRoom instantCallback)
+        public void JoinRoom(string roomType, int roomId, string matchingUserCategory, Payload payload, DelUserOnJoinRoom instantCallback)
         {
             core.logger.Info(string.Format(">> Request method called.(serviceId={0}, userId={1})", userAgent.GetServiceId(), userAgent.GetUserId()));
 
             // A null payload is replaced with an empty one so the request always carries a payload
             // list.
-            if (payload == null) payload = new Payload.Payload();
+            if (payload == null) payload = new Payload();
 
             var message = new JoinRoomReq();
             message.RoomType = roomType;
@@ -48,7 +44,7 @@ namespace GameAnvil.User.Command
             var message = PacketHelper.GetMessage<JoinRoomRes>(internalPacket.getPacket());
             // Room state is set only on success, but listeners are still told on failure, with the
             // room id taken from the reply.
-            if (errorCode == global::Com.Privilix.Gameanvilcore.Protocol.ErrorCode.SUCCESS)
+            if (errorCode == global::Com.Privilix.Gameanvilcore.Protocol.ErrorCode.Success)
             {
                 userAgent.SetJoinRoom(true, message.RoomId);
             }
@@ -57,7 +53,7 @@ namespace GameAnvil.User.Command
             return Dispatch(resultCode, message.RoomId, message.RoomName, PayloadHelper.ToGameAnvilPayload(message.Payload), instantCallback);
         }
 
-        private bool Dispatch(ResultCodeJoinRoom resultCode, int roomId, string roomName, Payload.Payload payload, Delegate instantCallback)
+        private bool Dispatch(ResultCodeJoinRoom resultCode, int roomId, string roomName, Payload payload, Delegate instantCallback)
         {
             // Internal listeners always run first and regardless of config; they do not count
             // towards the returned dispatched flag.
@@ -96,7 +92,7 @@ namespace GameAnvil.User.Command
             {
                 // On error the room id is 0, the name empty and the payload empty, since there is
                 // no reply to read them from.
-                if (!Dispatch(ToResultCode<ResultCodeJoinRoom>(errorCode), 0, "", new Payload.Payload(), instantCallback))
+                if (!Dispatch(ToResultCode<ResultCodeJoinRoom>(errorCode), 0, "", new Payload(), instantCallback))
                 {
                     core.logger.Error(string.Format("There is no listeners for command {0}. error is ignored.", GetCommand()));
                 }

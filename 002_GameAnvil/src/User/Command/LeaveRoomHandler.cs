@@ -1,14 +1,10 @@
 using System;
 using Com.Privilix.Gameanvilcore.Protocol;
 using GameAnvil.Defines;
-using GameAnvil.Internal.Network;
 using GameAnvil.Internal;
 using GameAnvil.Network;
 using GameAnvil.User.Defines;
 using GameAnvil.User.Interface;
-using GameAnvil.User.Payload;
-using GameAnvil.User.Error;
-using UserErrorCode = GameAnvil.User.Error.ErrorCode;
 
 namespace GameAnvil.User.Command
 {
@@ -22,11 +18,11 @@ namespace GameAnvil.User.Command
 
         protected override Commands GetCommand() { return Commands.LEAVE_ROOM; }
 
-        public void LeaveRoom(Payload.Payload payload, DelUserOnLeaveRoom instantCallback)
+        public void LeaveRoom(Payload payload, DelUserOnLeaveRoom instantCallback)
         {
             core.logger.Info(string.Format(">> Request method called.(serviceId={0}, userId={1})", userAgent.GetServiceId(), userAgent.GetUserId()));
 
-            if (payload == null) payload = new Payload.Payload();
+            if (payload == null) payload = new Payload();
 
             var message = new LeaveRoomReq();
             message.Payload.Add(PayloadHelper.ToBasePayloads(payload));
@@ -39,7 +35,7 @@ namespace GameAnvil.User.Command
             core.logger.Info(string.Format("<< Response method called."));
 
             var errorCode = internalPacket.GetHeaderErrorCode();
-            if (errorCode == global::Com.Privilix.Gameanvilcore.Protocol.ErrorCode.SUCCESS)
+            if (errorCode == global::Com.Privilix.Gameanvilcore.Protocol.ErrorCode.Success)
             {
                 // The room state is cleared before the reply body is parsed, and only on success.
                 userAgent.SetJoinRoomFalse();
@@ -50,7 +46,7 @@ namespace GameAnvil.User.Command
             return Dispatch(resultCode, message.RoomId, PayloadHelper.ToGameAnvilPayload(message.Payload), instantCallback);
         }
 
-        private bool Dispatch(ResultCodeLeaveRoom resultCode, int roomId, Payload.Payload payload, Delegate instantCallback)
+        private bool Dispatch(ResultCodeLeaveRoom resultCode, int roomId, Payload payload, Delegate instantCallback)
         {
             if (userAgent.onLeaveRoomInternalListeners != null) { 
                 // The boolean argument is always false on this path, both for replies and for
@@ -82,7 +78,7 @@ namespace GameAnvil.User.Command
             if (core.config.useArgumentDelegateOrListenersOnError)
             {
                 // Errors report room id 0 and an empty payload because no reply exists.
-                if (!Dispatch(ToResultCode<ResultCodeLeaveRoom>(errorCode), 0, new Payload.Payload(), instantCallback))
+                if (!Dispatch(ToResultCode<ResultCodeLeaveRoom>(errorCode), 0, new Payload(), instantCallback))
                 {
                     core.logger.Error(string.Format("There is no listeners for command {0}. error is ignored.", GetCommand()));
                 }

@@ -1,14 +1,10 @@
 using System;
 using Com.Privilix.Gameanvilcore.Protocol;
 using GameAnvil.Defines;
-using GameAnvil.Internal.Network;
 using GameAnvil.Internal;
 using GameAnvil.Network;
 using GameAnvil.User.Interface;
 using GameAnvil.User.Defines;
-using GameAnvil.User.Payload;
-using GameAnvil.User.Error;
-using UserErrorCode = GameAnvil.User.Error.ErrorCode;
 
 namespace GameAnvil.User.Command
 {
@@ -21,11 +17,11 @@ namespace GameAnvil.User.Command
         public LoginHandler(Core core, UserAgent userAgent)
             : base(core, userAgent) { }
 
-        public void Login(string userType, Payload.Payload payload, string channelId, DelUserOnLogin instantCallback)
+        public void Login(string userType, Payload payload, string channelId, DelUserOnLogin instantCallback)
         {
             core.logger.Info(string.Format(">> Request method called.(userType={0}, channelId={1}, subId={2})", userType, channelId, userAgent.GetSubId()));
 
-            if (payload == null) payload = new Payload.Payload();
+            if (payload == null) payload = new Payload();
 
             var message = new LoginReq();
             message.SubId = userAgent.GetSubId();
@@ -51,7 +47,7 @@ namespace GameAnvil.User.Command
             var serviceName = core.agentManager.GetServiceName(message.ServiceId);
             var channelId = message.ChannelId;
 
-            if (errorCode == global::Com.Privilix.Gameanvilcore.Protocol.ErrorCode.SUCCESS)
+            if (errorCode == global::Com.Privilix.Gameanvilcore.Protocol.ErrorCode.Success)
             {
                 userAgent.SetLogin(true);
                 userAgent.SetChannelId(channelId);
@@ -114,7 +110,7 @@ namespace GameAnvil.User.Command
             {
                 // The error LoginInfo uses zero, empty strings, empty payloads, false flags and a
                 // null last value, as there is no reply to copy.
-                if (!Dispatch(ToResultCode<ResultCodeLogin>(errorCode), new UserAgent.LoginInfo(0, "", "", "", new Payload.Payload(), false, 0, "", new Payload.Payload(), false, null), instantCallback))
+                if (!Dispatch(ToResultCode<ResultCodeLogin>(errorCode), new UserAgent.LoginInfo(0, "", "", "", new Payload(), false, 0, "", new Payload(), false, null), instantCallback))
                 {
                     core.logger.Error(string.Format("There is no listeners for command {0}. error is ignored.", GetCommand()));
                 }

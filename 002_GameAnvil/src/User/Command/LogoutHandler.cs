@@ -1,14 +1,10 @@
 using System;
 using Com.Privilix.Gameanvilcore.Protocol;
 using GameAnvil.Defines;
-using GameAnvil.Internal.Network;
 using GameAnvil.Internal;
 using GameAnvil.Network;
 using GameAnvil.User.Defines;
 using GameAnvil.User.Interface;
-using GameAnvil.User.Payload;
-using GameAnvil.User.Error;
-using UserErrorCode = GameAnvil.User.Error.ErrorCode;
 
 namespace GameAnvil.User.Command
 {
@@ -37,7 +33,7 @@ namespace GameAnvil.User.Command
             }
             else
             {
-                var payload = new Payload.Payload();
+                var payload = new Payload();
                 var resultCode = ResultCodeLogout.LOGOUT_SUCCESS;
                 if (instantCallback != null)
                 {
@@ -53,7 +49,7 @@ namespace GameAnvil.User.Command
             core.logger.Info(string.Format("<< Response method called."));
 
             var errorCode = internalPacket.GetHeaderErrorCode();
-            if (errorCode == global::Com.Privilix.Gameanvilcore.Protocol.ErrorCode.SUCCESS)
+            if (errorCode == global::Com.Privilix.Gameanvilcore.Protocol.ErrorCode.Success)
             {
                 // The agent is reset only on success, and before listeners run, so they already
                 // see the logged-out state.
@@ -63,11 +59,11 @@ namespace GameAnvil.User.Command
             var message = PacketHelper.GetMessage<LogoutRes>(internalPacket.getPacket());
             var resultCode = ToDefinesErrorCode<ResultCodeLogout>(errorCode);
             
-            Payload.Payload payload = PayloadHelper.ToGameAnvilPayload(message.Payload);
+            Payload payload = PayloadHelper.ToGameAnvilPayload(message.Payload);
             return Dispatch(resultCode, payload, instantCallback);
         }
 
-        private bool Dispatch(ResultCodeLogout resultCode, Payload.Payload payload, Delegate instantCallback)
+        private bool Dispatch(ResultCodeLogout resultCode, Payload payload, Delegate instantCallback)
         {
             if (userAgent.onLogoutInternalListeners != null) {
                 // The boolean argument passed to every logout listener is always false here.
@@ -96,7 +92,7 @@ namespace GameAnvil.User.Command
             if (core.config.useArgumentDelegateOrListenersOnError)
             {
                 // Errors pass an empty payload since no reply was read.
-                if (!Dispatch(ToResultCode<ResultCodeLogout>(errorCode), new Payload.Payload(), instantCallback))
+                if (!Dispatch(ToResultCode<ResultCodeLogout>(errorCode), new Payload(), instantCallback))
                 {
                     core.logger.Error(string.Format("There is no listeners for command {0}. error is ignored.", GetCommand()));
                 }

@@ -1,14 +1,10 @@
 using System;
 using Com.Privilix.Gameanvilcore.Protocol;
 using GameAnvil.Defines;
-using GameAnvil.Internal.Network;
 using GameAnvil.Internal;
 using GameAnvil.Network;
 using GameAnvil.User.Defines;
 using GameAnvil.User.Interface;
-using GameAnvil.User.Payload;
-using GameAnvil.User.Error;
-using UserErrorCode = GameAnvil.User.Error.ErrorCode;
 
 namespace GameAnvil.User.Command
 {

@@ -1,14 +1,10 @@
 using System;
 using Com.Privilix.Gameanvilcore.Protocol;
 using GameAnvil.Defines;
-using GameAnvil.Internal.Network;
 using GameAnvil.Internal;
 using GameAnvil.Network;
 using GameAnvil.User.Defines;
 using GameAnvil.User.Interface;
-using GameAnvil.User.Payload;
-using GameAnvil.User.Error;
-using UserErrorCode = GameAnvil.User.Error.ErrorCode;
 
 namespace GameAnvil.User.Command
 {
@@ -22,12 +18,12 @@ namespace GameAnvil.User.Command
 
         protected override Commands GetCommand() { return Commands.MATCH_PARTY_START; }
 
-        public void MatchPartyStart(string roomType, string matchingGroup, Payload.Payload payload, DelUserOnMatchPartyStart instantCallback)
+        public void MatchPartyStart(string roomType, string matchingGroup, Payload payload, DelUserOnMatchPartyStart instantCallback)
         {
             core.logger.Info(string.Format(">> Requset method called.(serviceId={0}, userId={1}, roomType={2}", userAgent.GetServiceId(), userAgent.GetUserId(), roomType));
 
             // A null payload is replaced with an empty one before it is converted for the request.
-            if (payload == null) payload = new Payload.Payload();
+            if (payload == null) payload = new Payload();
 
             var message = new MatchPartyStartReq();
             message.RoomType = roomType;
@@ -67,7 +63,7 @@ namespace GameAnvil.User.Command
             return Dispatch(resultCode, PayloadHelper.ToGameAnvilPayload(message.Payload), null);
         }
 
-        private bool Dispatch(ResultCodeMatchPartyStart resultCode, Payload.Payload payload, Delegate instantCallback)
+        private bool Dispatch(ResultCodeMatchPartyStart resultCode, Payload payload, Delegate instantCallback)
         {
             if (userAgent.onMatchPartyStartInternalListeners != null) {
                 userAgent.onMatchPartyStartInternalListeners(userAgent, resultCode, payload);
@@ -99,7 +95,7 @@ namespace GameAnvil.User.Command
 
                 // Errors pass an empty payload, and are only logged when nothing besides internal
                 // listeners received them.
-                if (!Dispatch(ToResultCode<ResultCodeMatchPartyStart>(errorCode), new Payload.Payload(), instantCallback))
+                if (!Dispatch(ToResultCode<ResultCodeMatchPartyStart>(errorCode), new Payload(), instantCallback))
                 {
                     core.logger.Error(string.Format("There is no listeners for command {0}. error is ignored.", GetCommand()));
                 }

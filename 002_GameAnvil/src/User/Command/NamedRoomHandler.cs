@@ -1,5 +1,4 @@
 using Com.Privilix.Gameanvilcore.Protocol;
-using Com.Privilix.Gameanvilcore.Protocol.BasePayload;
 using GameAnvil.Defines;
 using GameAnvil.Internal;
 using GameAnvil.Network;

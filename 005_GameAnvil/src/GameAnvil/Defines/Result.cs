@@ -8,7 +8,7 @@ namespace GameAnvil.Defines
         /// Type inference lets callers skip writing out both generic arguments.
         /// </summary>
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        internal static Result<TResultCode, TData> New<TResultCode, TData>(TResultCode resultCode, TData data) 
+        internal static ErrorResult<TResultCode, TData> New<TResultCode, TData>(TResultCode resultCode, TData data) 
             where TResultCode : struct, System.Enum
             => new (resultCode, data);
     }

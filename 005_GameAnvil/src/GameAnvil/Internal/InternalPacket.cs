@@ -36,7 +36,8 @@ namespace GameAnvil.Internal
             : this(
                 new Header
                 {
-                    MsgId = packet.GetMsgId()
+                    MsgId = packet.GetMsgId(),
+                    DecompressSize = packet.GetDecompressSize()
                 },
                 packet)
         {

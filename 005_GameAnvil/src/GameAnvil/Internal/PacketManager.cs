@@ -3,11 +3,9 @@ using System.Net.Sockets;
 using Com.Privilix.Gameanvil.Protocol;
 using Google.Protobuf;
 using Google.Protobuf.Reflection;
-using GameAnvil.Connection.v1;
 using GameAnvil.Defines;
 using GameAnvil.Exceptions;
 using GameAnvil.Internal.Packets;
-using GameAnvil.Internal.Sockets.Asynchronous;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -137,7 +135,7 @@ namespace GameAnvil.Internal
             return clientSocket;
         }
 
-        internal static Result<ResultCode, TResponse> PacketToProtoBufferForConnectorUser<TResponse>(InternalPacket internalPacket)
+        internal static ErrorResult<ResultCode, TResponse> PacketToProtoBufferForConnectorUser<TResponse>(InternalPacket internalPacket)
             where TResponse : class, IMessage, new()
         {
             var errorCode = internalPacket.ErrorCode;
@@ -163,7 +161,7 @@ namespace GameAnvil.Internal
             return Result.New<ResultCode, TResponse>(ResultCode.SUCCESS, response);
         }
 
-        internal static Result<ResultCode, Packet> PacketForConnectorUser(InternalPacket internalPacket)
+        internal static ErrorResult<ResultCode, Packet> PacketForConnectorUser(InternalPacket internalPacket)
         {
             var errorCode = internalPacket.ErrorCode;
             if (errorCode != default(ErrorCode)) {
@@ -179,7 +177,7 @@ namespace GameAnvil.Internal
             return Result.New<ResultCode, Packet>(ResultCode.SUCCESS, internalPacket.Packet);
         }
 
-        internal async Task<Result<ResultCode, TResponse>> RequestForConnectorUser<TResponse>(InternalPacket reqInternalPacket, CancellationToken token)
+        internal async Task<ErrorResult<ResultCode, TResponse>> RequestForConnectorUser<TResponse>(InternalPacket reqInternalPacket, CancellationToken token)
             where TResponse : class, IMessage, new()
         {
             int timeoutMillis = GameAnvilConfig.DefaultRequestTimeoutMillis;
@@ -192,7 +190,7 @@ namespace GameAnvil.Internal
             return PacketToProtoBufferForConnectorUser<TResponse>(internalPacket);
         }
 
-        internal async Task<Result<ResultCode, Packet>> RequestForConnectorUser(InternalPacket reqInternalPacket, CancellationToken token)
+        internal async Task<ErrorResult<ResultCode, Packet>> RequestForConnectorUser(InternalPacket reqInternalPacket, CancellationToken token)
         {
             int timeoutMillis = GameAnvilConfig.DefaultRequestTimeoutMillis;
             if (token.CanBeCanceled) {
