@@ -95,4 +95,18 @@ namespace GameAnvil
         State,
         Server
     }
+
+    /// <summary>
+    /// A handler's own outcomes, in no protocol: a SingleServerException with Exception answers
+    /// nothing, one with Fail answers PacketRejected.
+    /// </summary>
+    public static class HandlerResult
+    {
+        public const Defines.ErrorCode Exception = (Defines.ErrorCode)(-1000);
+        public const Defines.ErrorCode Fail = (Defines.ErrorCode)(-1001);
+
+        internal const Com.Privilix.Gameanvilcore.Protocol.ErrorCode PacketAccepted = (Com.Privilix.Gameanvilcore.Protocol.ErrorCode)(-1000);
+        internal const Com.Privilix.Gameanvilcore.Protocol.ErrorCode PacketRejected = (Com.Privilix.Gameanvilcore.Protocol.ErrorCode)(-1001);
+        internal const Com.Privilix.Gameanvilcore.Protocol.ErrorCode ExcRespHandler = (Com.Privilix.Gameanvilcore.Protocol.ErrorCode)(-1002);
+    }
 }

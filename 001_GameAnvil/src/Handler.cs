@@ -358,6 +358,16 @@ namespace GameAnvil
                 Arg2 = variable2;
             }
 
+            internal override void SetState(ServerState state)
+            {
+                State = state;
+
+                if (Arg1 != null)
+                    Arg1.State = state;
+                if (Arg2 != null)
+                    Arg2.State = state;
+            }
+
             public Condition SetType(ConditionType type)
             {
                 Type = type;
@@ -556,7 +566,7 @@ namespace GameAnvil
 
                 for (int i = 0; i < fieldDescriptors.Count; ++i)
                 {
-                    string key = fieldDescriptors[i].JsonName;
+                    string key = fieldDescriptors[i].Name;
                     if (Params.ContainsKey(key))
                     {
                         fieldDescriptors[i].Accessor.SetValue(Message, Params[key].GetValue());
@@ -580,6 +590,12 @@ namespace GameAnvil
 
         public class ResponseMessage : SendMessage
         {
+            public override bool IsForMessage(int msgId)
+            {
+                // A response answers whichever request reaches it, not messages of its own type.
+                return true;
+            }
+
             internal override bool Excute()
             {
                 if (Message == null)
@@ -947,7 +963,7 @@ namespace GameAnvil
                 Snd snd = new Snd();
 
 
-                Com.Privilix.Gameanvilcore.Protocol.ErrorCode reason = Com.Privilix.Gameanvilcore.Protocol.ErrorCode.PacketAccepted;
+                Com.Privilix.Gameanvilcore.Protocol.ErrorCode reason = HandlerResult.PacketAccepted;
                 if (Del != null)
                 {
                     try
@@ -958,11 +974,11 @@ namespace GameAnvil
                     {
                         switch (ex.errorCode)
                         {
-                            case GameAnvil.Defines.ErrorCode.Exception:
-                                reason = Com.Privilix.Gameanvilcore.Protocol.ErrorCode.PacketAccepted;
+                            case HandlerResult.Exception:
+                                reason = HandlerResult.PacketAccepted;
                                 break;
-                            case GameAnvil.Defines.ErrorCode.Fail:
-                                reason = Com.Privilix.Gameanvilcore.Protocol.ErrorCode.PacketRejected;
+                            case HandlerResult.Fail:
+                                reason = HandlerResult.PacketRejected;
                                 break;
                             default:
                                 reason = (Com.Privilix.Gameanvilcore.Protocol.ErrorCode)ex.errorCode;
@@ -971,7 +987,7 @@ namespace GameAnvil
                     }
                 }
 
-                if (reason != Com.Privilix.Gameanvilcore.Protocol.ErrorCode.PacketAccepted)
+                if (reason != HandlerResult.PacketAccepted)
                 {
                     SingleServer.Instance.ResponseBaseToClient(snd, Value.CurrSeqNo, reason);
                 }

@@ -81,7 +81,7 @@ namespace GameAnvil
         /// </summary>
         internal void Start()
         {
-            SingleServer.onLog(Defines.LogLevel.Verbose, "[State:" + this.Name + "]Start()");
+            SingleServer.onLog(Defines.LogLevel.Trace, "[State:" + this.Name + "]Start()");
 
             this.InitializeState();
             this.InitializeHandlers();
@@ -101,13 +101,13 @@ namespace GameAnvil
             if (this.ParentState == null)
                 return false;
 
-            SingleServer.onLog(Defines.LogLevel.Verbose, "[State:" + this.Name + "]Change(" + state + ")");
+            SingleServer.onLog(Defines.LogLevel.Trace, "[State:" + this.Name + "]Change(" + state + ")");
             return this.ParentState.ChangeSubState(state);
         }
 
         internal void Stop()
         {
-            SingleServer.onLog(Defines.LogLevel.Verbose, "[State:" + this.Name + "]Stop()");
+            SingleServer.onLog(Defines.LogLevel.Trace, "[State:" + this.Name + "]Stop()");
 
             OnEndInternal();
         }
@@ -120,7 +120,7 @@ namespace GameAnvil
         /// </summary>
         public void AddHandler(HandlerOrder order, Handler handler)
         {
-            SingleServer.onLog(Defines.LogLevel.Verbose, "[State:" + this.Name + "]AddHandler(" + order + ", " + handler + ")");
+            SingleServer.onLog(Defines.LogLevel.Trace, "[State:" + this.Name + "]AddHandler(" + order + ", " + handler + ")");
             handler.SetState(this);
 
             switch (order)
@@ -134,7 +134,7 @@ namespace GameAnvil
 
         public void ClearHandlers(HandlerOrder order)
         {
-            SingleServer.onLog(Defines.LogLevel.Verbose, "[State:" + this.Name + "]ClearHandler(" + order + ")");
+            SingleServer.onLog(Defines.LogLevel.Trace, "[State:" + this.Name + "]ClearHandler(" + order + ")");
 
             switch (order)
             {
@@ -201,7 +201,7 @@ namespace GameAnvil
 
         /// <summary>
         /// The callback fills a fresh Snd and an application Payload; returning false answers with
-        /// ErrorCode.ExcRespHandler and leaves the multi message unfilled. On success the payload
+        /// HandlerResult.ExcRespHandler and leaves the multi message unfilled. On success the payload
         /// goes into multi.Payload and the Snd is packed as the reply.
         /// </summary>
         public void SetMultiResponse<Rcv, Snd>(Handler.DelResponseMultiMessage<Rcv, Snd, Payload> del) where Rcv : IMessage where Snd : IMessage, new()
@@ -212,7 +212,7 @@ namespace GameAnvil
                 Payload appPayload = new Payload();
 
                 if (del(rcv, snd, appPayload) == false)
-                    return ErrorCode.ExcRespHandler;
+                    return HandlerResult.ExcRespHandler;
 
                 // GameAnvil Payload to GameAnvil BasePayload => Packet Payload
                 multi.Payload.Add(appPayload.ToBasePayloads());
@@ -280,7 +280,7 @@ namespace GameAnvil
         /// </summary>
         public void SetVariable(VariableScope scope, string name, Value value)
         {
-            SingleServer.onLog(Defines.LogLevel.Verbose, "[State:" + this.Name + "]SetVariable(" + name + ", " + value.Type + ", " + value.GetValue() + ")");
+            SingleServer.onLog(Defines.LogLevel.Trace, "[State:" + this.Name + "]SetVariable(" + name + ", " + value.Type + ", " + value.GetValue() + ")");
             value.State = this;
             if (this.VariablesDict.ContainsKey(name))
                 this.VariablesDict[name] = value;
@@ -316,7 +316,7 @@ namespace GameAnvil
         {
             if (this.VariablesDict.ContainsKey(name))
             {
-                SingleServer.onLog(Defines.LogLevel.Verbose, "[State:" + this.Name + "]GetVariable(" + name + ") - (" + this.VariablesDict[name].Type + ")" + this.VariablesDict[name].GetValue());
+                SingleServer.onLog(Defines.LogLevel.Trace, "[State:" + this.Name + "]GetVariable(" + name + ") - (" + this.VariablesDict[name].Type + ")" + this.VariablesDict[name].GetValue());
                 return this.VariablesDict[name];
             }
 
@@ -352,7 +352,7 @@ namespace GameAnvil
 
         public bool RemoveVariable(string name)
         {
-            SingleServer.onLog(Defines.LogLevel.Verbose, "[State:" + this.Name + "]RemoveVariable(" + name + ")");
+            SingleServer.onLog(Defines.LogLevel.Trace, "[State:" + this.Name + "]RemoveVariable(" + name + ")");
             if (this.VariablesDict.ContainsKey(name))
             {
                 this.VariablesDict.Remove(name);
@@ -373,9 +373,8 @@ namespace GameAnvil
 
         /// <summary>
         /// Searches every registered sub state, not just the active one, so this answers whether
-        /// any state in the tree could handle the id. Every OnMessage handler is cast to
-        /// Handler.SendMessage, so a handler of another kind added with HandlerOrder.OnMessage
-        /// makes this throw InvalidCastException.
+        /// any state in the tree could handle the id. An OnMessage handler that is not a
+        /// Handler.SendMessage names no message, so it takes every id.
         /// </summary>
         public bool HasHandlerForMessage(int msgId)
         {
@@ -387,7 +386,7 @@ namespace GameAnvil
 
             foreach (Handler handler in this.HandlersOnMessage)
             {
-                if (((Handler.SendMessage)handler).IsForMessage(msgId))
+                if (!(handler is Handler.SendMessage) || ((Handler.SendMessage)handler).IsForMessage(msgId))
                     return true;
             }
 
@@ -413,7 +412,7 @@ namespace GameAnvil
                 foreach (Handler handler in this.HandlersOnStart)
                     handler.Excute();
 
-                SingleServer.onLog(Defines.LogLevel.Verbose, "[State:" + this.Name + "]OnStart() excute " + this.HandlersOnStart.Count + " handlers");
+                SingleServer.onLog(Defines.LogLevel.Trace, "[State:" + this.Name + "]OnStart() excute " + this.HandlersOnStart.Count + " handlers");
             }
         }
 
@@ -495,7 +494,7 @@ namespace GameAnvil
             // Ping messages are excluded from the verbose log so that heartbeat traffic does not
             // flood it.
             if (!(message is Com.Privilix.Gameanvilcore.Protocol.Ping))
-                SingleServer.onLog(Defines.LogLevel.Verbose, "[State:" + this.Name + "]OnMessage() excute " + excuted + " handlers for " + message.GetType().Name);
+                SingleServer.onLog(Defines.LogLevel.Trace, "[State:" + this.Name + "]OnMessage() excute " + excuted + " handlers for " + message.GetType().Name);
 
             // True when at least one handler reported execution, which stops the parent from also
             // handling the message.
@@ -536,9 +535,9 @@ namespace GameAnvil
             if (!(message is Com.Privilix.Gameanvilcore.Protocol.Ping))
             {
                 if (message != null)
-                    SingleServer.onLog(Defines.LogLevel.Verbose, "[State:" + this.Name + "]OnMessage() excute " + excuted + " handlers for " + message.GetType().Name);
+                    SingleServer.onLog(Defines.LogLevel.Trace, "[State:" + this.Name + "]OnMessage() excute " + excuted + " handlers for " + message.GetType().Name);
                 else
-                    SingleServer.onLog(Defines.LogLevel.Verbose, "[State:" + this.Name + "]OnMessage() excute " + excuted + " handlers for CustomMessage " + ProtocolManager.GetInstance().GetMsgIndex(packet.GetMsgId()));
+                    SingleServer.onLog(Defines.LogLevel.Trace, "[State:" + this.Name + "]OnMessage() excute " + excuted + " handlers for CustomMessage " + ProtocolManager.GetInstance().GetMsgIndex(packet.GetMsgId()));
             }
 
             return excuted > 0;
@@ -564,7 +563,7 @@ namespace GameAnvil
                 foreach (Handler handler in this.HandlersOnEnd)
                     handler.Excute();
 
-                SingleServer.onLog(Defines.LogLevel.Verbose, "[State:" + this.Name + "]OnEnd() excute " + this.HandlersOnEnd.Count + " handlers");
+                SingleServer.onLog(Defines.LogLevel.Trace, "[State:" + this.Name + "]OnEnd() excute " + this.HandlersOnEnd.Count + " handlers");
             }
         }
 
@@ -585,7 +584,7 @@ namespace GameAnvil
                 return state;
             }
 
-            SingleServer.onLog(Defines.LogLevel.Verbose, "[State:" + this.Name + "]CreateState(" + name + ") - " + name + " is already exist.");
+            SingleServer.onLog(Defines.LogLevel.Trace, "[State:" + this.Name + "]CreateState(" + name + ") - " + name + " is already exist.");
             return this.SubStateDict[name];
         }
 
@@ -595,7 +594,7 @@ namespace GameAnvil
         /// </summary>
         public void AddSubState(ServerState state)
         {
-            SingleServer.onLog(Defines.LogLevel.Verbose, "[State:" + this.Name + "]AddSubState(" + state.Name + ")");
+            SingleServer.onLog(Defines.LogLevel.Trace, "[State:" + this.Name + "]AddSubState(" + state.Name + ")");
 
             if (state.Name == "Root")
                 throw new System.NotSupportedException("SubState name 'Root' is not allowed.");
@@ -608,12 +607,12 @@ namespace GameAnvil
                 return;
             }
 
-            SingleServer.onLog(Defines.LogLevel.Verbose, "[State:" + this.Name + "]AddSubState(" + state.Name + ") - " + state.Name + " is already exist.");
+            SingleServer.onLog(Defines.LogLevel.Trace, "[State:" + this.Name + "]AddSubState(" + state.Name + ") - " + state.Name + " is already exist.");
         }
 
         public ServerState GetSubState(string name)
         {
-            SingleServer.onLog(Defines.LogLevel.Verbose, "[State:" + this.Name + "]GetSubState(" + name + ")");
+            SingleServer.onLog(Defines.LogLevel.Trace, "[State:" + this.Name + "]GetSubState(" + name + ")");
             if (this.SubStateDict.ContainsKey(name))
                 return this.SubStateDict[name];
 
@@ -627,7 +626,7 @@ namespace GameAnvil
         public ServerState RemoveSubState(string name)
         {
             ServerState state = null;
-            SingleServer.onLog(Defines.LogLevel.Verbose, "[State:" + this.Name + "]GetSubState(" + name + ")");
+            SingleServer.onLog(Defines.LogLevel.Trace, "[State:" + this.Name + "]GetSubState(" + name + ")");
             if (this.SubStateDict.ContainsKey(name))
             {
                 state = this.SubStateDict[name];
@@ -644,7 +643,7 @@ namespace GameAnvil
         /// </summary>
         public void ClearSubState()
         {
-            SingleServer.onLog(Defines.LogLevel.Verbose, "[State:" + this.Name + "]ClearSubState()");
+            SingleServer.onLog(Defines.LogLevel.Trace, "[State:" + this.Name + "]ClearSubState()");
             this.SubStateDict.Clear();
             this.SubStateList.Clear();
         }
@@ -660,17 +659,17 @@ namespace GameAnvil
             {
                 if (this.CurrSubState == null)
                 {
-                    SingleServer.onLog(Defines.LogLevel.Verbose, "[State:" + this.Name + "]StartSubState() - " + this.SubStateList[0].Name);
+                    SingleServer.onLog(Defines.LogLevel.Trace, "[State:" + this.Name + "]StartSubState() - " + this.SubStateList[0].Name);
                     this.CurrSubState = this.SubStateList[0];
                     this.CurrSubState.Start();
                     return;
                 }
 
-                SingleServer.onLog(Defines.LogLevel.Verbose, "[State:" + this.Name + "]StartSubState() - Substate " + this.CurrSubState.Name + " is already started.");
+                SingleServer.onLog(Defines.LogLevel.Trace, "[State:" + this.Name + "]StartSubState() - Substate " + this.CurrSubState.Name + " is already started.");
                 return;
             }
 
-            SingleServer.onLog(Defines.LogLevel.Verbose, "[State:" + this.Name + "]StartSubState() - No Substate to Start.");
+            SingleServer.onLog(Defines.LogLevel.Trace, "[State:" + this.Name + "]StartSubState() - No Substate to Start.");
         }
 
         /// <summary>
@@ -681,13 +680,13 @@ namespace GameAnvil
         {
             if (this.CurrSubState != null)
             {
-                SingleServer.onLog(Defines.LogLevel.Verbose, "[State:" + this.Name + "]StopSubState()");
+                SingleServer.onLog(Defines.LogLevel.Trace, "[State:" + this.Name + "]StopSubState()");
                 this.CurrSubState.StopSubState();
                 this.CurrSubState = null;
                 return;
             }
 
-            SingleServer.onLog(Defines.LogLevel.Verbose, "[State:" + this.Name + "]StopSubState() - No Substate to Stop.");
+            SingleServer.onLog(Defines.LogLevel.Trace, "[State:" + this.Name + "]StopSubState() - No Substate to Stop.");
         }
 
         /// <summary>
@@ -698,12 +697,12 @@ namespace GameAnvil
         {
             if (this.SubStateDict.ContainsKey(name))
             {
-                SingleServer.onLog(Defines.LogLevel.Verbose, "[State:" + this.Name + "]ChangeSubState(" + name + ")");
+                SingleServer.onLog(Defines.LogLevel.Trace, "[State:" + this.Name + "]ChangeSubState(" + name + ")");
                 this.NextSubState = this.SubStateDict[name];
                 return true;
             }
 
-            SingleServer.onLog(Defines.LogLevel.Verbose, "[State:" + this.Name + "]ChangeSubState(" + name + ") - No Substate with name : " + name);
+            SingleServer.onLog(Defines.LogLevel.Trace, "[State:" + this.Name + "]ChangeSubState(" + name + ") - No Substate with name : " + name);
             return false;
         }
 
@@ -1029,7 +1028,9 @@ namespace GameAnvil
                 gameAnvilReq.channelId = req.ChannelId;
                 gameAnvilReq.payload = req.Payload.ToGameAnvilPayload();
                 MoveChannelRes gameAnvilRes = new MoveChannelRes();
+                gameAnvilRes.channelId = gameAnvilReq.channelId;
                 Defines.ResultCodeMoveChannel resultCodeMoveChannel = onMoveChannel(gameAnvilReq, gameAnvilRes);
+                res.ChannelId = gameAnvilRes.channelId;
                 res.Payload.Add(gameAnvilRes.payload.ToBasePayloads());
                 return SingleServer.ToBaseErrorCode((int)resultCodeMoveChannel);
             });
@@ -1053,8 +1054,10 @@ namespace GameAnvil
             this.SetBaseResponse<Com.Privilix.Gameanvilcore.Protocol.LogoutReq, Com.Privilix.Gameanvilcore.Protocol.LogoutRes>((req, res) =>
             {
                 LogoutReq gameAnvilReq = new LogoutReq();
+                gameAnvilReq.payload = req.Payload.ToGameAnvilPayload();
                 LogoutRes gameAnvilRes = new LogoutRes();
                 Defines.ResultCodeLogout resultCodeLogout = onLogout(gameAnvilReq, gameAnvilRes);
+                res.Payload.Add(gameAnvilRes.payload.ToBasePayloads());
                 return SingleServer.ToBaseErrorCode((int)resultCodeLogout);
             });
         }
@@ -1079,7 +1082,7 @@ namespace GameAnvil
                 MultiRes gameAnvilRes = new MultiRes();
                 if (!onMultiRequest(gameAnvilReq, gameAnvilRes))
                 {
-                    return Com.Privilix.Gameanvilcore.Protocol.ErrorCode.ExcRespHandler;
+                    return HandlerResult.ExcRespHandler;
                 }
                 res.Payload.Add(gameAnvilRes.payload.ToBasePayloads());
                 return Com.Privilix.Gameanvilcore.Protocol.ErrorCode.Success;

@@ -6,6 +6,7 @@ using Google.Protobuf.Reflection;
 using GameAnvil.Connection;
 using GameAnvil.Defines;
 using GameAnvil.Network;
+using ErrorCode = Com.Privilix.Gameanvilcore.Protocol.ErrorCode;
 
 namespace GameAnvil
 {
@@ -19,6 +20,7 @@ namespace GameAnvil
 
         static SingleServer instance;
         static object lockObj = new object();
+        static readonly DateTime timeBase = DateTime.UtcNow;
 
         Connector connector = null;
 
@@ -103,7 +105,7 @@ namespace GameAnvil
             // that a default service is always defined.
             Instance.serviceIds = new Dictionary<string, int>();
             AddServiceId("", 0);
-            onLog(LogLevel.DEBUG, "[SingleServer]Initialized.");
+            onLog(LogLevel.Debug, "[SingleServer]Initialized.");
         }
 
         /// <summary>
@@ -205,10 +207,10 @@ namespace GameAnvil
 
         static void OnConnect(ConnectionAgent connection, ResultCodeConnect resultCode)
         {
-            if(resultCode == ResultCodeConnect.Success)
+            if(resultCode == ResultCodeConnect.CONNECT_SUCCESS)
             {
                 ServerStart();
-                onLog(LogLevel.DEBUG,"[SingleServer]Connected.");
+                onLog(LogLevel.Debug,"[SingleServer]Connected.");
                 if (Instance.autoAuth == true)
                 {
                     // Auto authentication starts only after a successful connect has started the
@@ -220,12 +222,12 @@ namespace GameAnvil
 
         static void OnAuthentication(ConnectionAgent connectionAgent, ResultCodeAuth result, List<ConnectionAgent.LoginedUserInfo> loginedUserInfoList, string message, Payload payload)
         {
-            if (result == ResultCodeAuth.Success)
+            if (result == ResultCodeAuth.AUTH_SUCCESS)
             {
                 // After a successful login the stored accountId is replaced by the one the
                 // connection reports.
                 instance.accountId = connectionAgent.GetAccountId();
-                onLog(LogLevel.DEBUG, "[SingleServer]Authenticated.");
+                onLog(LogLevel.Debug, "[SingleServer]Authenticated.");
             }
         }
 
@@ -270,7 +272,7 @@ namespace GameAnvil
             Instance.RootState.Start();
             // serverTime is reset at start so that the first Update's deltaTime does not include
             // the time the server was stopped.
-            Instance.serverTime = (float)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
+            Instance.serverTime = (float)(DateTime.UtcNow - timeBase).TotalSeconds;
         }
 
         /// <summary>
@@ -324,9 +326,9 @@ namespace GameAnvil
         /// </summary>
         public static void Update()
         {
-            // Time is counted in float seconds since the Unix epoch. At that size a float steps in
-            // about 128-second increments, so deltaTime and delay comparisons are very coarse.
-            float currTime     = (float)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
+            // Time is counted in float seconds since timeBase, small enough for a float to step in
+            // a few milliseconds even after days.
+            float currTime     = (float)(DateTime.UtcNow - timeBase).TotalSeconds;
             float deltaTime    = currTime - Instance.serverTime;
             Instance.serverTime = currTime;
 
@@ -475,7 +477,7 @@ namespace GameAnvil
                 // flood it.
                 if (isMessage(packet.getPacket(), Com.Privilix.Gameanvilcore.Protocol.Ping.Descriptor) == false)
                 {
-                    onLog(LogLevel.DEBUG,"[SingleServer]ReceiveMessage : " + GetMessageName(packet.getPacket()) + ", seqNo : " + packet.getHeader().Seq);
+                    onLog(LogLevel.Debug,"[SingleServer]ReceiveMessage : " + GetMessageName(packet.getPacket()) + ", seqNo : " + packet.getHeader().Seq);
                 }
 
                 RootState.OnMessageInternal(packet.getHeader().Seq, packet);
@@ -515,7 +517,7 @@ namespace GameAnvil
 
                 if (isMessage(packet.getPacket(), Com.Privilix.Gameanvilcore.Protocol.Pong.Descriptor) == false)
                 {
-                    onLog(LogLevel.DEBUG,"[SingleServer]SendMessage - send : " + GetMessageName(packet.getPacket()));
+                    onLog(LogLevel.Debug,"[SingleServer]SendMessage - send : " + GetMessageName(packet.getPacket()));
                 }
                 SendPacket(packet);
             }            
@@ -714,7 +716,7 @@ namespace GameAnvil
         {
             Instance.RootState.SetOnAuthenticate((AuthenticationReq req, AuthenticationRes res) =>
             {
-                return ResultCodeAuth.Success;
+                return ResultCodeAuth.AUTH_SUCCESS;
             });
             Instance.RootState.SetBaseEcho<Com.Privilix.Gameanvilcore.Protocol.Ping, Com.Privilix.Gameanvilcore.Protocol.Pong>();
         }
@@ -910,7 +912,7 @@ namespace GameAnvil
         
         internal IMessage GetIMessage(Packet packet)
         {
-            return ProtocolManager.GetInstance().GetMessage(packet);
+            return ProtocolManager.GetInstance().GetMessage(packet.Decompress());
         }
 
         public static void SetEcho<Rcv, Snd>() where Rcv : IMessage where Snd : IMessage, new()
@@ -1119,6 +1121,7 @@ namespace GameAnvil
         public static void SendMatchUserDone(bool success, ResultCodeMatchUserDone result, int roomId,  Payload payload)
         {
             MatchUserDone noti = new MatchUserDone();
+            noti.Created = success;
             noti.RoomId = roomId;
             noti.Payload.Add(PayloadHelper.ToBasePayloads(payload));
 
@@ -1127,7 +1130,7 @@ namespace GameAnvil
 
         public static void SendMatchPartyStart(bool success, ResultCodeMatchPartyStart result, Payload payload)
         {
-            MatchPartyStartResOrNoti noti = new MatchPartyStartResOrNoti();
+            Com.Privilix.Gameanvilcore.Protocol.MatchPartyStartResOrNoti noti = new Com.Privilix.Gameanvilcore.Protocol.MatchPartyStartResOrNoti();
             // Only this sender replaces a null payload with an empty one. The others pass null
             // straight to ToBasePayloads.
             if (payload == null)
@@ -1138,7 +1141,7 @@ namespace GameAnvil
 
         public static void SendMatchPartyCancel(bool success, ResultCodeMatchPartyCancel result)
         {
-            MatchPartyCancelResOrNoti noti = new MatchPartyCancelResOrNoti();
+            Com.Privilix.Gameanvilcore.Protocol.MatchPartyCancelResOrNoti noti = new Com.Privilix.Gameanvilcore.Protocol.MatchPartyCancelResOrNoti();
             Instance.SendBaseToClient(noti, ToBaseErrorCode((int)result));
         }
 
@@ -1175,8 +1178,8 @@ namespace GameAnvil
 
         /// <summary>
         /// The result code is reused as the base error code when the enum defines that number, and
-        /// any other value becomes ServerFail. For example, a result whose int has no ErrorCode
-        /// member is sent as ServerFail.
+        /// any other value becomes SystemError. For example, a result whose int has no ErrorCode
+        /// member is sent as SystemError.
         /// </summary>
         internal static ErrorCode ToBaseErrorCode(int resultCode)
         {
@@ -1184,7 +1187,7 @@ namespace GameAnvil
             {
                 return (ErrorCode)resultCode;
             }
-            return ErrorCode.ServerFail;
+            return ErrorCode.SystemError;
         }
     }
 }

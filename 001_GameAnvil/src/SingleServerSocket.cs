@@ -132,7 +132,7 @@ namespace GameAnvil
             }
             catch(Exception ex)
             {
-                SingleServer.onLog(Defines.LogLevel.ERROR, ex.ToString());
+                SingleServer.onLog(Defines.LogLevel.Error, ex.ToString());
             }
         }
 

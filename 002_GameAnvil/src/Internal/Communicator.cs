@@ -34,9 +34,15 @@ namespace GameAnvil.Internal
 
         private readonly Core core;
 
+        internal readonly EventProcedure EventTrigger = new EventProcedure();
+
         public Communicator(Core core)
         {
             this.core = core;
+            // Received packets pass through EventTrigger, where a recorder can observe them and a
+            // player can inject them.
+            EventTrigger.ReceivePacket += ReceivePacket;
+            EventTrigger.SetPacketManagerSendEnable = (enable) => ForeachPackeckManagers((packetManager) => { packetManager.SetSendEnable(enable); });
         }
         
         public void Init()
@@ -399,7 +405,7 @@ namespace GameAnvil.Internal
             {
                 core.logger.Debug($"<< [{ProtocolManager.GetInstance().GetMessageName(_internalPacket.MsgId)}] Receiver.");
 
-                ReceivePacket(_internalPacket);
+                EventTrigger.ReceivePacket(_internalPacket);
             }
 
             if (IsConnected())

@@ -18,6 +18,7 @@ namespace GameAnvil.Network
         private int packet_seq;
         private RequestObject sendRequest;    // 하나의 요청이 완료되기 전에는 다른 요청을 하지 않도록 하기 위해 사용
         private ConcurrentQueue<RequestObject> requestQueue = new ConcurrentQueue<RequestObject>();
+        private bool sendEnable = true;
 
         private readonly Core core;
         private readonly PacketDispatcher packetDispatcher;
@@ -86,6 +87,10 @@ namespace GameAnvil.Network
                 AddRequestQueue(requestObject);
             }
         }
+        internal void SetSendEnable(bool enable)
+        {
+            sendEnable = enable;
+        }
         public void AddRequestQueue(RequestObject requestObject)
         {
             requestQueue.Enqueue(requestObject);
@@ -123,6 +128,8 @@ namespace GameAnvil.Network
         private bool Send(RequestObject requestObject)
         {
             bool result = false;
+            // While a replay plays, nothing goes out.
+            if (!sendEnable) return result;
             try
             {
                 // Stamped before sending so that expiry is measured from the send attempt.
