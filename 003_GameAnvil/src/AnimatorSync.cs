@@ -36,6 +36,8 @@ namespace GameAnvil {
 
         void ISync.OnSynchronize(Com.Privilix.Gameanvil.Protocol.Sync syncData) {
             Com.Privilix.Gameanvil.Protocol.AnimatorSync animatorData = syncData.AnimatorSync;
+            // A Sync that carries only other sections (a transform) has no animator data.
+            if (animatorData == null) return;
 
             foreach (KeyValuePair<string, AnimatorParameter> kv in animatorData.AnimatorParameters) {
                 switch (kv.Value.TypeCase) {

@@ -276,7 +276,7 @@ namespace GameAnvil
         public int pauseClientStateCheckTime = 10 * 60;
 
         [Header("Logger")]
-        public LogLevel threshold = LogLevel.TRACE;
+        public LogLevel threshold = LogLevel.Debug;
 
         private readonly int subid = 1;
 

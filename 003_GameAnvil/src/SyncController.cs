@@ -221,7 +221,7 @@ namespace GameAnvil
             foreach (KeyValuePair<long, Sync> pair in new Dictionary<long, Sync>(SyncStorage.syncGOs))
             {
                 // 씬 변경시 GameObject가 소멸되지 않는 경우의 예외 처리 - 생기면 안되지만, 이동하는 쪽에서 의도되지 않은 동작으로 playerID를 갱신하거나 다른 오브젝트 삭제에 영향 생기면 안됨.
-                if (pair.Value.CreatedOption != CreateOption.Default) continue;
+                if (pair.Value.CreatedOption != CreatedOption.LOCAL) continue;
 
                 // Storage is cleared before the GameObject is destroyed and before the message is
                 // sent. This keeps the object's own teardown from finding the entry and sending a
@@ -256,6 +256,7 @@ namespace GameAnvil
             GameAnvilLogger.Debug("startServerTime: " + Math.Round(initSync.ServerSyncTime / 1000.0, 3));
 
             SyncStorage.initializeInitSync(initSync);
+            foreach (KeyValuePair<string, MultiTypeValue> pair in initSync.CustomProperty) customProperty[pair.Key] = pair.Value;
             // With lazyLoading set, existing room objects are not created here. The caller must
             // call InstantiateSyncObject itself.
             if (!lazyLoading) InstantiateSyncObject();

@@ -73,7 +73,7 @@ namespace GameAnvil {
                 if (syncData.RigidBody2DSync != null) sendSyncs[syncId].RigidBody2DSync = syncData.RigidBody2DSync;
                 if (syncData.TransformSync != null) sendSyncs[syncId].TransformSync = syncData.TransformSync;
                 if (syncData.AnimatorSync != null) sendSyncs[syncId].AnimatorSync = syncData.AnimatorSync;
-                if (syncData.RigidBody2DSync != null) sendSyncs[syncId].RigidBody2DSync = syncData.RigidBody2DSync;
+                if (syncData.RigidBodySync != null) sendSyncs[syncId].RigidBodySync = syncData.RigidBodySync;
             }
         }
 

@@ -38,8 +38,8 @@ namespace GameAnvil {
                 Protocol.Transform updatedTransformData = getUpdatedTransformData();
 
                 accumulateSyncData(updatedTransformData);
-                // Stores the transform twice. The accumulated entry in sendSyncs is then replaced
-                // by a Sync that holds only this transform.
+                // Stores the transform twice. The accumulated entry in sendSyncs is then merged
+                // with a Sync that holds only this transform.
                 addSyncDataToSendMap(sync.SyncId, getSendSyncData(updatedTransformData));
 
                 // Reset after sending so the next send happens only on a new change.
@@ -85,7 +85,7 @@ namespace GameAnvil {
         }
         
         internal void addSyncDataToSendMap(long syncId, Protocol.Sync syncData) {
-            SyncStorage.sendSyncs[syncId] = syncData;
+            SyncStorage.addSyncData(syncId, syncData);
         }
 
         /// <summary>

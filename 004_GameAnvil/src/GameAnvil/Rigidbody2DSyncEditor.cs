@@ -40,6 +40,7 @@ namespace GameAnvil
 
                     var _bodyContainer2 = SyncGUI.ContainerBody(20);
                     teleportIfAngleGreaterThan.floatValue = EditorGUI.FloatField(_bodyContainer2, "Teleport if angle greater than", teleportIfAngleGreaterThan.floatValue);
+                    serializedObject.ApplyModifiedProperties();
                 }
 
                 // GUI.changed also covers edits made by the base inspector drawn above.

@@ -1,5 +1,6 @@
 using System;
 using System.Net;
+using System.Net.Sockets;
 using System.Threading.Tasks;
 using SuperSocket.ClientEngine;
 
@@ -41,6 +42,7 @@ namespace GameAnvil.Internal.Sockets
             session.Error += onError;
             try
             {
+                session.Proxy = new DirectConnector();
                 session.Connect(remoteEndPoint);
             }
             catch (Exception e)
@@ -50,6 +52,31 @@ namespace GameAnvil.Internal.Sockets
             }
 
             return tcs.Task;
+        }
+
+        /// <summary>
+        /// The session's own connect never raises Connected when Socket.ConnectAsync completes at
+        /// once (as it now and then does on loopback); a connector hands it a connected socket instead.
+        /// </summary>
+        private sealed class DirectConnector : IProxyConnector
+        {
+            public event EventHandler<ProxyEventArgs> Completed;
+
+            public async void Connect(EndPoint remoteEndPoint)
+            {
+                var socket = new Socket(SocketType.Stream, ProtocolType.Tcp);
+                try
+                {
+                    await socket.ConnectAsync(remoteEndPoint);
+                    string host = remoteEndPoint is DnsEndPoint dns ? dns.Host : ((IPEndPoint)remoteEndPoint).Address.ToString();
+                    Completed?.Invoke(this, new ProxyEventArgs(socket, host));
+                }
+                catch (Exception e)
+                {
+                    socket.Dispose();
+                    Completed?.Invoke(this, new ProxyEventArgs(e));
+                }
+            }
         }
     }
 }
