@@ -21,7 +21,7 @@ namespace UnityEditor
 
         public static Rect GetControlRect(bool hasLabel, float height)
         {
-            return new Rect(0f, 0f, 0f, height);
+            return new Rect { height = height };
         }
     }
 

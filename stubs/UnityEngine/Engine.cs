@@ -8,7 +8,7 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedDeltaTime { get; } = 0.02f;
         public static float realtimeSinceStartup => (float)EngineLoop.clock.Elapsed.TotalSeconds;
     }
 
@@ -23,7 +23,7 @@ namespace UnityEngine
     public static class Application
     {
         public static bool isPlaying { get; set; }
-        public static int targetFrameRate { get; set; } = -1;
+        public static int targetFrameRate { get; } = -1;
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
     }
 

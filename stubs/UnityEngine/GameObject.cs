@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal readonly bool isAsset;
-        internal bool keep;
         internal bool dying;
 
         public GameObject(string name, params Type[] components) : this(name, false)
@@ -91,14 +90,6 @@ namespace UnityEngine
                     return found;
             }
             return default;
-        }
-
-        public T[] GetComponentsInChildren<T>()
-        {
-            var found = new List<T>(GetComponents<T>());
-            foreach (var child in transform.children)
-                found.AddRange(child.gameObject.GetComponentsInChildren<T>());
-            return found.ToArray();
         }
     }
 }

@@ -25,12 +25,9 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object target)
         {
             var go = target as GameObject ?? ((Component)target).gameObject;
+            // With a single scene nothing is unloaded, so only the engine's warning remains.
             if (go.transform.parent != null)
-            {
                 Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
-                return;
-            }
-            go.keep = true;
         }
 
         public static T FindObjectOfType<T>() where T : Object
@@ -139,11 +136,6 @@ namespace UnityEngine
         {
             return base.GetHashCode();
         }
-
-        public override string ToString()
-        {
-            return name + " (" + GetType().FullName + ")";
-        }
     }
 
     public class Component : Object
@@ -174,11 +166,6 @@ namespace UnityEngine
         public T GetComponentInParent<T>()
         {
             return gameObject.GetComponentInParent<T>();
-        }
-
-        public T[] GetComponentsInChildren<T>()
-        {
-            return gameObject.GetComponentsInChildren<T>();
         }
     }
 
