@@ -25,6 +25,7 @@ namespace GameAnvil.Socket
         {
             var sslSession = new SslStreamTcpSession();
             sslSession.NoDelay = connector.config.useSocketNoDelay;
+            sslSession.Proxy = new DirectConnector();
             sslSession.Security = new SecurityOption
             {
                 AllowNameMismatchCertificate = false,

@@ -25,6 +25,7 @@ namespace GameAnvil.Socket
         {
             tcpSession = new AsyncTcpSession();
             tcpSession.NoDelay = connector.config.useSocketNoDelay;
+            tcpSession.Proxy = new DirectConnector();
             tcpSession.Connected += connector.Socket.OnConnect;
             tcpSession.Closed += connector.Socket.OnDisconnect;
             tcpSession.DataReceived += connector.Socket.TcpDataReceivedEventArgs;
