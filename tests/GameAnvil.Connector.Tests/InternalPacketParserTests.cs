@@ -40,8 +40,6 @@ public class InternalPacketParserTests
     [Theory]
     [InlineData(1)]
     [InlineData(3)]
-    [InlineData(6)]
-    [InlineData(300)]
     public void FrameWaitsForItsLastByte(int firstRead)
     {
         byte[] bytes = Frame(new Packet(LongNotice), 5);

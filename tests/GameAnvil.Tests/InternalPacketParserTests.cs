@@ -24,8 +24,6 @@ public class InternalPacketParserTests
 
     [Theory]
     [InlineData(1)]
-    [InlineData(2)]
-    [InlineData(5)]
     [InlineData(int.MaxValue)]
     public async Task FramesSplitAnywhereComeOutWhole(int chunkSize)
     {

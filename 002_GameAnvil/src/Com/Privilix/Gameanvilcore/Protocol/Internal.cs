@@ -24,9 +24,10 @@ namespace Com.Privilix.Gameanvilcore.Protocol {
     static InternalReflection() {
       byte[] descriptorData = global::System.Convert.FromBase64String(
           string.Concat(
-            "Cg5pbnRlcm5hbC5wcm90bxIeY29tLm5obi5nYW1lYW52aWxjb3JlLnByb3Rv",
-            "Y29sIiEKD0ludGVybmFsQ29ubmVjdBIOCgZyZXN1bHQYASABKAgiKgoTSW50",
-            "ZXJuYWxTb2NrZXRDbG9zZRITCgtyZXN1bHRfY29kZRgBIAEoBWIGcHJvdG8z"));
+            "Cg5pbnRlcm5hbC5wcm90bxIjY29tLnByaXZpbGl4LmdhbWVhbnZpbGNvcmUu",
+            "cHJvdG9jb2wiIQoPSW50ZXJuYWxDb25uZWN0Eg4KBnJlc3VsdBgBIAEoCCIq",
+            "ChNJbnRlcm5hbFNvY2tldENsb3NlEhMKC3Jlc3VsdF9jb2RlGAEgASgFYgZw",
+            "cm90bzM="));
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
           new pbr::FileDescriptor[] { },
           new pbr::GeneratedClrTypeInfo(null, new pbr::GeneratedClrTypeInfo[] {
