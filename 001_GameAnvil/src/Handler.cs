@@ -1075,6 +1075,14 @@ namespace GameAnvil
                 Value = value;
             }
 
+            internal override void SetState(ServerState state)
+            {
+                State = state;
+
+                if (Value != null)
+                    Value.State = state;
+            }
+
             internal override bool Excute()
             {
                 switch (Scope)

@@ -465,10 +465,13 @@ namespace GameAnvil
             while(receivePacket.Count > 0)
             {
                 InternalPacket packet = receivePacket.Dequeue();
+                int lastSubId = subId;
+                int lastServiceId = serviceId;
 
                 // SubId and serviceId are taken from the latest received packet. MakePacket stamps
                 // every later reply and notice with them until another packet arrives or
-                // ServerStop resets subId.
+                // ServerStop resets subId. A Ping is connection-level: its Pong goes out with the
+                // Ping's ids, and the ids from before it are put back afterwards.
                 subId = packet.getHeader().BaseHeader.SubId;
 
                 serviceId = packet.getHeader().BaseHeader.ServiceId;
@@ -481,6 +484,12 @@ namespace GameAnvil
                 }
 
                 RootState.OnMessageInternal(packet.getHeader().Seq, packet);
+
+                if (isMessage(packet.getPacket(), Com.Privilix.Gameanvilcore.Protocol.Ping.Descriptor))
+                {
+                    subId = lastSubId;
+                    serviceId = lastServiceId;
+                }
             }
         }
 

@@ -74,7 +74,7 @@ namespace GameAnvil
             return new Value.Constant(value);
         }
 
-        internal ServerState State;
+        internal virtual ServerState State { get; set; }
 
         /// <summary>
         /// Static state for the message being handled. Every MessageName and MessageParam reads it,
@@ -184,6 +184,20 @@ namespace GameAnvil
             public OperationType OperationType;
             public Value Arg1;
             public Value Arg2;
+
+            internal override ServerState State
+            {
+                get { return base.State; }
+                set
+                {
+                    base.State = value;
+
+                    if (Arg1 != null)
+                        Arg1.State = value;
+                    if (Arg2 != null)
+                        Arg2.State = value;
+                }
+            }
 
             /// <summary>
             /// Int only when both arguments are Int. Any Int/Float mix is Float, and anything else

@@ -123,12 +123,14 @@ public class SingleServerJobsTests : SingleServerSession
         Assert.Equal("SNAPSHOT_SUCCESS hp!", Run(() => user.Snapshot(new Payload().Add(Text(3, "hp")), (a, code, p) => result = code + " " + Text(p.GetPacket(3)))));
     }
 
-    [Fact]
-    public void MoveChannelStoresTheNewChannel()
+    [Theory]
+    [InlineData(ResultCodeMoveChannel.MOVE_CHANNEL_SUCCESS, "ch-2")]
+    [InlineData(ResultCodeMoveChannel.MOVE_CHANNEL_FAIL_CONTENT, "ch-1")]
+    public void MoveChannelStoresTheNewChannelOnlyOnSuccess(ResultCodeMoveChannel answer, string stored)
     {
-        SingleServer.SetOnMoveChannel((req, res) => ResultCodeMoveChannel.MOVE_CHANNEL_SUCCESS);
+        SingleServer.SetOnMoveChannel((req, res) => answer);
 
-        Assert.Equal("MOVE_CHANNEL_SUCCESS ch-2 ch-2", Run(() => user.MoveChannel("ch-2", null, (a, code, force, channelId, p) => result = code + " " + channelId + " " + a.GetChannelId())));
+        Assert.Equal(answer + " ch-2 " + stored, Run(() => user.MoveChannel("ch-2", null, (a, code, force, channelId, p) => result = code + " " + channelId + " " + a.GetChannelId())));
     }
 
     [Fact]
@@ -175,6 +177,15 @@ public class SingleServerJobsTests : SingleServerSession
     public void NoticeReachesTheUser()
     {
         user.onNoticeListeners += (a, message) => result = message;
+
+        Assert.Equal("maintenance", Run(() => SingleServer.SendNotice("maintenance")));
+    }
+
+    [Fact]
+    public void NoticeReachesTheUserAfterAPing()
+    {
+        user.onNoticeListeners += (a, message) => result = message;
+        Run(() => connector.config.pingInterval = 1, 0.2);
 
         Assert.Equal("maintenance", Run(() => SingleServer.SendNotice("maintenance")));
     }

@@ -88,6 +88,17 @@ public class SingleServerRulesTests : SingleServerSession
     }
 
     [Fact]
+    public void OperationReadsTheVariablesOfItsState()
+    {
+        ServerState state = SingleServer.CreateState("Round");
+        state.SetVariable(VariableScope.State, "round", 1);
+        state.SetHandlerOnStart(Handler.SetStateVar("round", Value.Sum(Value.StateVar("round"), Value.Const(1))));
+        SingleServer.ServerRestart();
+
+        Assert.Equal(2, state.GetIntVariable("round"));
+    }
+
+    [Fact]
     public void VariablesOfEachScopeTakeComputedValues()
     {
         ServerState state = SingleServer.CreateState("S");

@@ -47,9 +47,11 @@ namespace GameAnvil.User.Command
 			Com.Privilix.Gameanvilcore.Protocol.ErrorCode errorCode = internalPacket.GetHeaderErrorCode();
 			MoveChannelRes body = internalPacket.getPacket().GetMessage<MoveChannelRes>();
 
-			// The channel id is stored from the reply before the error code is checked, so a
-			// failed reply still overwrites it with whatever the body holds.
-			userAgent.SetChannelId(body.ChannelId);
+			// The channel id is stored only when the move succeeded; a refused move keeps the old one.
+			if (errorCode == Com.Privilix.Gameanvilcore.Protocol.ErrorCode.Success)
+			{
+				userAgent.SetChannelId(body.ChannelId);
+			}
 
 			ResultCodeMoveChannel resultCode = ToDefinesErrorCode<ResultCodeMoveChannel>(errorCode);
 			return Dispatch(resultCode, body.ChannelId, body.Payload.ToGameAnvilPayload(), instantCallback);
