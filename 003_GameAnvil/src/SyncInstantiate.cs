@@ -30,12 +30,12 @@ namespace GameAnvil {
         }
         
         /// <summary>
-        /// The local object id is taken before instantiating. If DoInstantiate returns null, the
-        /// GetComponent call below throws.
+        /// The local object id is taken before instantiating. Null when DoInstantiate returns null.
         /// </summary>
         internal static GameObject LocalInstantiate(string prefabName, Vector3 position, Quaternion rotation) {
             int objectId = SyncIdentity.createObjectId();
             GameObject syncGO = DoInstantiate(prefabName, position, rotation);
+            if (syncGO == null) return null;
 
             var sync = syncGO.GetComponent<Sync>();
             sync.ObjectId = objectId;
@@ -67,6 +67,7 @@ namespace GameAnvil {
         /// </summary>
         private static GameObject DoInstantiate(string prefabName, Vector3 position, Quaternion rotation) {
             var syncGO = ObjectInstantiate(prefabName, position, rotation);
+            if (syncGO == null) return null;
             
             var sync = syncGO.GetComponent<Sync>();
             if (sync == null) sync = syncGO.AddComponent<Sync>();

@@ -20,10 +20,10 @@ namespace Stubs
         private class User
         {
             public Connection Conn;
-            public string Account, UserType, Channel, PartyMatch;
+            public string Account, UserType, Channel;
             public int ServiceId, SubId, UserId, SyncKey, MatchTicket;
             public Room Room;
-            public (string Type, string Group)? Match;
+            public (string Type, string Group)? Match, PartyMatch;
         }
 
         private class Room
@@ -198,23 +198,28 @@ namespace Stubs
                     Reply(c, h, new MatchUserCancelRes(), e);
                     break;
                 case MatchPartyStartReq r:
-                    var party = room?.Members ?? new List<User> { u };
+                    var party = room?.Members.ToList() ?? new List<User> { u };
                     e = party.Any(x => x.PartyMatch != null) ? ErrorCode.MatchPartyStartFailPartyMatchWeird : 0;
                     Reply(c, h, e == 0 ? new MatchPartyStartResOrNoti { Payload = { r.Payload } }
                         : new MatchPartyStartResOrNoti(), e);
                     foreach (var member in e == 0 ? party : new List<User>())
                     {
-                        member.PartyMatch = r.RoomType;
+                        member.PartyMatch = (r.RoomType, r.MatchingGroup);
                         if (member != u)
                         {
                             Push(member, new MatchPartyStartResOrNoti { Payload = { r.Payload } });
                         }
                     }
 
+                    if (e == 0)
+                    {
+                        MatchParty(u, party);
+                    }
+
                     break;
                 case MatchPartyCancelReq r:
                     party = room?.Members ?? new List<User> { u };
-                    e = u.PartyMatch != r.RoomType ? ErrorCode.MatchPartyCancelFailPartyMatchWeird : 0;
+                    e = u.PartyMatch?.Type != r.RoomType ? ErrorCode.MatchPartyCancelFailPartyMatchWeird : 0;
                     Reply(c, h, new MatchPartyCancelResOrNoti(), e);
                     foreach (var member in e == 0 ? party : new List<User>())
                     {
@@ -253,6 +258,12 @@ namespace Stubs
                     Relay(u, message, false);
                     break;
                 case SyncMap r when room != null:
+                    // only the sender's objects: a sync id's upper 32 bits are its owner's sync key
+                    foreach (var key in r.Syncs.Keys.Where(k => (int) (k >> 32) != u.SyncKey).ToList())
+                    {
+                        r.Syncs.Remove(key);
+                    }
+
                     foreach (var sync in r.Syncs)
                     {
                         if (room.Syncs.TryGetValue(sync.Key, out var known))
@@ -416,6 +427,49 @@ namespace Stubs
                     {
                         u.Match = null;
                         Push(u, new MatchUserTimeout());
+                    }
+                }
+            });
+        }
+
+        /// <summary>
+        /// As MatchUserStart, for parties (a room's members, or a user outside a room): two parties
+        /// waiting for the same room type and group are put in a new room, and every member gets
+        /// MatchUserDone; a party left waiting gets MatchUserTimeout after MatchTimeoutMillis.
+        /// </summary>
+        private void MatchParty(User u, List<User> party)
+        {
+            var other = users.FirstOrDefault(x => !party.Contains(x) && x.ServiceId == u.ServiceId
+                && x.PartyMatch == u.PartyMatch);
+            if (other != null)
+            {
+                var room = NewRoom(u, u.PartyMatch.Value.Type, "", u.PartyMatch.Value.Group);
+                foreach (var member in (other.Room?.Members ?? new List<User> { other }).Concat(party).ToList())
+                {
+                    member.PartyMatch = null;
+                    if (member.Room != null)
+                    {
+                        Leave(member);
+                    }
+
+                    Push(member, new MatchUserDone { Created = true, RoomId = room.Id });
+                    Enter(member, room);
+                }
+
+                return;
+            }
+
+            var ticket = party.Max(x => x.MatchTicket) + 1;
+            party.ForEach(x => x.MatchTicket = ticket);
+            Task.Delay(MatchTimeoutMillis).ContinueWith(_ =>
+            {
+                lock (this)
+                {
+                    foreach (var member in party.Where(x =>
+                                 x.PartyMatch != null && x.MatchTicket == ticket && users.Contains(x)))
+                    {
+                        member.PartyMatch = null;
+                        Push(member, new MatchUserTimeout());
                     }
                 }
             });

@@ -243,6 +243,32 @@ public class ConnectorJobsTests : GameServerSession
     }
 
     [Fact]
+    public async Task PartyMatchTimesOutForOneLeftWaitingAndPutsTwoWaitingPartiesInOneRoom()
+    {
+        var (leader, member) = await LoginTwo();
+        var other = await Login(await Connect());
+        var group = $"parties{leader.UserId}";
+        await leader.NamedRoom("Party", group, true);
+        await member.NamedRoom("Party", group, true);
+        var timedOut = new TaskCompletionSource<bool>();
+        var done = new TaskCompletionSource<MatchResult>();
+        var otherDone = new TaskCompletionSource<MatchResult>();
+        other.OnMatchUserTimeout += u => timedOut.TrySetResult(u.IsPartyMatchInProgress);
+        member.OnMatchUserDone += (_, _, result) => done.TrySetResult(result);
+        other.OnMatchUserDone += (_, _, result) => otherDone.TrySetResult(result);
+
+        await other.MatchPartyStart("Battle", group);
+        Assert.False(await Wait(timedOut));
+        await leader.MatchPartyStart("Battle", group);
+        await other.MatchPartyStart("Battle", group);
+        var result = await Wait(done);
+        await Wait(otherDone);
+
+        Assert.Equal((result.RoomId, result.RoomId, result.RoomId), (leader.RoomId, member.RoomId, other.RoomId));
+        Assert.False(leader.IsPartyMatchInProgress || member.IsPartyMatchInProgress || other.IsPartyMatchInProgress);
+    }
+
+    [Fact]
     public async Task MovesChannel()
     {
         var user = await Login(await Connect());

@@ -169,9 +169,20 @@ public class UnityJobsTests : GameServerSession, IDisposable
     [Theory]
     [InlineData("forcelogout")]
     [InlineData("closeconnection")]
+    [InlineData("quit")]
     public void ALostSessionEndsTheLogin(string command)
     {
         GameObject player = null;
+        // quit stops the server, so it stops one of its own
+        var server = command == "quit" ? new Stubs.GameServer { Log = _ => { } } : Server;
+        if (server != Server)
+        {
+            server.Start(0, 0);
+            manager.port = server.Port;
+        }
+
+        var threads = new List<int>();
+        manager.onStateChange.AddListener((_, _) => threads.Add(Environment.CurrentManagedThreadId));
 
         Play(async () =>
         {
@@ -179,11 +190,26 @@ public class UnityJobsTests : GameServerSession, IDisposable
             await manager.UserController.CreateRoom("", "PLAY", "");
             player = sync.Instantiate("Player", Vector3.zero, Quaternion.identity);
             await Until(() => SyncStorage.syncGOs.Count == 1);
-            Server.Command(command);
+            if (command == "quit") server.Stop(); else server.Command(command);
             await Until(() => manager.State == GameAnvilManager.LoginState.NOT_CONNECTED && player == null);
         });
 
         Assert.Empty(SyncStorage.syncGOs);
+        Assert.All(threads, thread => Assert.Equal(Environment.CurrentManagedThreadId, thread));
+    }
+
+    [Fact]
+    public void InstantiateOutsideARoomGivesNull()
+    {
+        GameObject player = new GameObject("placeholder");
+
+        Play(async () =>
+        {
+            await Login();
+            player = sync.Instantiate("Player", Vector3.zero, Quaternion.identity);
+        });
+
+        Assert.Null(player);
     }
 
     [Fact]
@@ -239,6 +265,21 @@ public class UnityJobsTests : GameServerSession, IDisposable
             peer.SendUser(new Protocol.SyncMap { SyncKey = 2, Syncs = { [PeerObject] = update } });
             await Until(() => copy.transform.position.x == 7f);
             Assert.Equal(9f, copy.GetComponent<Animator>().GetFloat("Speed"));
+        });
+    }
+
+    [Fact]
+    public void ACopysDataIsNotRelayedToItsOwner()
+    {
+        Play(async () =>
+        {
+            var peer = await EnterWithPeer();
+            var maps = Collect<Protocol.SyncMap>(peer);
+            await PeerCreates(peer, "Player");
+            var mine = sync.Instantiate("Player", Vector3.zero, Quaternion.identity).GetComponent<Sync>();
+            await Until(() => maps.Any(m => m.Syncs.ContainsKey(mine.SyncId)));
+
+            Assert.DoesNotContain(maps, m => m.Syncs.ContainsKey(PeerObject));
         });
     }
 

@@ -19,6 +19,7 @@ namespace GameAnvil
         private long lastSendPingTime = JavaSystem.CurrentTimeMillis();
         private long packetTimeoutMillis;
         private long packetTimeoutPausedTimeMillis;
+        private SynchronizationContext context;
 
         public GameAnvilConnector() : base(null)
         {
@@ -61,7 +62,23 @@ namespace GameAnvil
             }
         }
 
+        /// <summary>
+        /// The socket raises its close on its own thread; like replies and pushes, it is handled on
+        /// the context that was current at connect, where there is one.
+        /// </summary>
         internal void ReceiveSocketOnDisconnected()
+        {
+            if (context != null)
+            {
+                context.Post(_ => SocketDisconnected(), null);
+            }
+            else
+            {
+                SocketDisconnected();
+            }
+        }
+
+        private void SocketDisconnected()
         {
             GameAnvilLogger.Info("socket disconnect");
 
@@ -732,6 +749,7 @@ namespace GameAnvil
                 throw new Exception("client already connecting or connected");
             }
 
+            context = SynchronizationContext.Current;
             try
             {
                 socket.OnReceived += ReceiveSocketBytes;
