@@ -160,6 +160,19 @@ public class SingleServerJobsTests : SingleServerSession
         Assert.Equal("MATCH_PARTY_CANCEL_SUCCESS False", Run(() => user.MatchPartyCancel("Battle", (a, code) => result = code + " " + a.IsPartyMatchInProgress())));
     }
 
+    [Fact]
+    public void ARefusedSecondStartLeavesTheRunningMatchInProgress()
+    {
+        int users = 0, parties = 0;
+        SingleServer.SetOnMatchUserStart((req, res) => users++ == 0 ? ResultCodeMatchUserStart.MATCH_USER_START_SUCCESS : ResultCodeMatchUserStart.MATCH_USER_START_FAIL_CONTENT);
+        SingleServer.SetOnMatchUserCancel((req, res) => ResultCodeMatchUserCancel.MATCH_USER_CANCEL_SUCCESS);
+        SingleServer.SetOnMatchPartyStart((req, res) => parties++ == 0 ? ResultCodeMatchPartyStart.MATCH_PARTY_START_SUCCESS : ResultCodeMatchPartyStart.MATCH_PARTY_START_FAIL_CONTENT);
+
+        Assert.Equal("MATCH_USER_START_FAIL_CONTENT True", Run(() => { user.MatchUserStart("Battle", ""); user.MatchUserStart("Battle", "", (a, code, p) => result = code + " " + a.IsUserMatchInProgress()); }));
+        Run(() => user.MatchUserCancel("Battle", (a, code) => result = code.ToString()));
+        Assert.Equal("MATCH_PARTY_START_FAIL_CONTENT True", Run(() => { user.MatchPartyStart("Battle", "", null); user.MatchPartyStart("Battle", "", null, (a, code, p) => result = code + " " + a.IsPartyMatchInProgress()); }));
+    }
+
     [Theory]
     [InlineData(false)]
     [InlineData(true)]

@@ -21,8 +21,16 @@ namespace GameAnvil.Connection
 
         public override void OnError(GameAnvil.Defines.ErrorCode errorCode, Delegate instantCallback)
         {
-            // Errors go to the connection agent's listeners along with this handler's command.
-            connectionAgent.onErrorCommandListeners(connectionAgent, errorCode, GetCommand());
+            // Errors go to the connection agent's listeners along with this handler's command; with
+            // no listener the error is only logged.
+            if (connectionAgent.onErrorCommandListeners != null)
+            {
+                connectionAgent.onErrorCommandListeners(connectionAgent, errorCode, GetCommand());
+            }
+            else
+            {
+                core.logger.Error(string.Format("No error listener for command {0}. error is ignored.", GetCommand()));
+            }
         }
 
         protected abstract Commands GetCommand();

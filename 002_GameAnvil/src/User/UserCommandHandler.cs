@@ -18,9 +18,22 @@ namespace GameAnvil.User
 
         public override void OnError(ErrorCode errorCode, System.Delegate instantCallback)
         {
-            // Reports the failure to the agent's error listeners, tagged with the subclass's
-            // command so listeners can tell which request failed.
-            userAgent.onErrorCommandListeners(userAgent, errorCode, GetCommand());
+            // Reports the failure to the agent's internal, then public error listeners, tagged with
+            // the subclass's command so listeners can tell which request failed; with no public
+            // listener it is only logged.
+            if (userAgent.onErrorCommandInternalListeners != null)
+            {
+                userAgent.onErrorCommandInternalListeners.Invoke(userAgent, errorCode, GetCommand());
+            }
+
+            if (userAgent.onErrorCommandListeners != null)
+            {
+                userAgent.onErrorCommandListeners.Invoke(userAgent, errorCode, GetCommand());
+            }
+            else
+            {
+                core.logger.Error(string.Format("No error listener for command {0}. error is ignored.", GetCommand()));
+            }
         }
 
         protected abstract Commands GetCommand();

@@ -51,8 +51,11 @@ namespace GameAnvil.Connection.Command
                 u.Reset();
             }
 
-            connectionAgent.onDisconnectListeners(connectionAgent, ToDefinesErrorCode<ResultCodeDisconnect>(errorCode),
-                true, PayloadHelper.ToGameAnvilPayload(pkt.Payload));
+            if (connectionAgent.onDisconnectListeners != null)
+            {
+                connectionAgent.onDisconnectListeners(connectionAgent, ToDefinesErrorCode<ResultCodeDisconnect>(errorCode),
+                    true, PayloadHelper.ToGameAnvilPayload(pkt.Payload));
+            }
 
             // The header sequence ties this callback to a waiting connect request, if any.
             CallInstantListenerForConnect(header.Seq, connectionAgent, ToDefinesErrorCode<ResultCodeDisconnect>(errorCode),

@@ -41,9 +41,9 @@ namespace GameAnvil.User.Command
             var message = PacketHelper.GetMessage<MatchPartyStartResOrNoti>(internalPacket.getPacket());
             var resultCode = ToDefinesErrorCode<ResultCodeMatchPartyStart>(errorCode);
 
-            // Party matching is marked in progress only on MATCH_PARTY_START_SUCCESS, and any
-            // other code clears it, so a failed start also ends an earlier one.
-            userAgent.SetPartyMatchInProgress(resultCode == ResultCodeMatchPartyStart.MATCH_PARTY_START_SUCCESS);
+            // Party matching is marked in progress on MATCH_PARTY_START_SUCCESS; a refused start
+            // leaves a match already running as it is.
+            if (resultCode == ResultCodeMatchPartyStart.MATCH_PARTY_START_SUCCESS) userAgent.SetPartyMatchInProgress(true);
 
             return Dispatch(resultCode, PayloadHelper.ToGameAnvilPayload(message.Payload), instantCallback);
         }
@@ -58,7 +58,7 @@ namespace GameAnvil.User.Command
 
             // Notices update the same flag by the same rule as replies, and they carry no one-off
             // callback.
-            userAgent.SetPartyMatchInProgress(resultCode == ResultCodeMatchPartyStart.MATCH_PARTY_START_SUCCESS);
+            if (resultCode == ResultCodeMatchPartyStart.MATCH_PARTY_START_SUCCESS) userAgent.SetPartyMatchInProgress(true);
 
             return Dispatch(resultCode, PayloadHelper.ToGameAnvilPayload(message.Payload), null);
         }

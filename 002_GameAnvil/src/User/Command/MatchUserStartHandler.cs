@@ -53,9 +53,9 @@ namespace GameAnvil.User.Command
 			ResultCodeMatchUserStart resultCode = ToDefinesErrorCode<ResultCodeMatchUserStart>(errorCode);
 			MatchUserStartRes body = internalPacket.getPacket().GetMessage<MatchUserStartRes>();
 
-			// The in-progress flag follows the result: only MATCH_USER_START_SUCCESS sets it, any
-			// other code clears it, before listeners run so they see the new state.
-			userAgent.SetUserMatchInProgress(resultCode == ResultCodeMatchUserStart.MATCH_USER_START_SUCCESS);
+			// Only MATCH_USER_START_SUCCESS sets the in-progress flag, before listeners run so they
+			// see the new state; a refused start leaves a match already running as it is.
+			if (resultCode == ResultCodeMatchUserStart.MATCH_USER_START_SUCCESS) userAgent.SetUserMatchInProgress(true);
 
 			return Dispatch(resultCode, body.Payload.ToGameAnvilPayload(), instantCallback);
 		}
