@@ -117,6 +117,31 @@ public class ConnectorRulesTests : GameServerSession
     }
 
     [Fact]
+    public async Task SilenceBeyondThePacketTimeoutDisconnectsAndKeepsTheListeners()
+    {
+        var connector = NewConnector();
+        var timeout = GameAnvilConfig.PacketTimeoutMillis;
+        GameAnvilConfig.PacketTimeoutMillis = 300;
+        try
+        {
+            var disconnected = new TaskCompletionSource<ResultCodeDisconnect>();
+            connector.OnDisconnect += (code, _) => disconnected.TrySetResult(code);
+            // Not authenticated, so no ping goes out and the server sends nothing.
+            await connector.Connect(Host, Server.Port);
+            Assert.Equal(ResultCodeDisconnect.SOCKET_TIME_OUT, await disconnected.Task.WaitAsync(TimeSpan.FromSeconds(5)));
+            Assert.False(connector.IsConnected);
+
+            disconnected = new TaskCompletionSource<ResultCodeDisconnect>();
+            await connector.Connect(Host, Server.Port);
+            Assert.Equal(ResultCodeDisconnect.SOCKET_TIME_OUT, await disconnected.Task.WaitAsync(TimeSpan.FromSeconds(5)));
+        }
+        finally
+        {
+            GameAnvilConfig.PacketTimeoutMillis = timeout;
+        }
+    }
+
+    [Fact]
     public async Task RequestTheServerLeavesUnansweredTimesOut()
     {
         var connector = await Connect();

@@ -807,9 +807,10 @@ namespace GameAnvil
                 }
                 else if (IsPacketTimeout())
                 {
-                    // Dispose also clears the event listeners, so a timeout closes the connection
-                    // without raising OnDisconnect through this path.
-                    Dispose();
+                    // A timeout closes the connection and raises OnDisconnect, keeping the event
+                    // listeners for a later connect, then cancels the pending requests.
+                    await ReceiveForceDisconnect(ResultCodeDisconnect.SOCKET_TIME_OUT, null);
+                    PacketManager.Reset();
                 }
 
                 // Runs on every pass, so pings go out only while the dispatch loop is turning.

@@ -105,9 +105,10 @@ namespace GameAnvil.Internal.Sockets
                 // keep them.
                 OnReceived?.Invoke(new ArraySegment<byte>(dataArgs.Data, dataArgs.Offset, dataArgs.Length));
             }
-            catch
+            catch (Exception exception)
             {
-                // Do nothing
+                // A failing handler is reported like a session error.
+                OnErrorReceived?.Invoke(exception);
             }
         }
 
