@@ -439,15 +439,15 @@ namespace GameAnvil
                 switch (Type)
                 {
                     case ConditionType.LessThen:
-                        return ret == -1;
+                        return ret < 0;
                     case ConditionType.LessThenOrEquals:
-                        return ret == -1 || ret == 0;
+                        return ret <= 0;
                     case ConditionType.Equals:
                         return ret == 0;
                     case ConditionType.GreaterThenOrEquals:
-                        return ret == 0 || ret == 1;
+                        return ret >= 0;
                     case ConditionType.GreaterThen:
-                        return ret == 1;
+                        return ret > 0;
                     default:
                         throw new NotSupportedException("Invalid ConditionType.");
                 }

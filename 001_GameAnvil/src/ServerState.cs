@@ -945,9 +945,7 @@ namespace GameAnvil
                 gameAnvilRes.roomName = gameAnvilReq.roomName;
                 Defines.ResultCodeNamedRoom resultCodeNamedRoom = onNamedRoom(gameAnvilReq, gameAnvilRes);
                 res.RoomId = gameAnvilRes.roomId;
-                // The response name comes from the request, so a room name set by the callback is
-                // not sent.
-                res.RoomName = gameAnvilReq.roomName;
+                res.RoomName = gameAnvilRes.roomName;
                 res.Created = gameAnvilRes.created;
                 res.Payload.Add(gameAnvilRes.payload.ToBasePayloads());
                 return SingleServer.ToBaseErrorCode((int)resultCodeNamedRoom);

@@ -543,7 +543,7 @@ namespace GameAnvil
 
             // The header length must fit in the single length byte of the frame. An oversized
             // header drops the packet silently, with no log and no exception.
-            if(headerBuf.Length > MAX_HEADER_SIZE)
+            if(headerBuf.Length >= MAX_HEADER_SIZE)
             {
                 return;
             }

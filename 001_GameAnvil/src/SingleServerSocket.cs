@@ -92,10 +92,12 @@ namespace GameAnvil
                 tcpSession.Error += connector.Socket.OnErrors;
 
                 System.Net.IPAddress address = null;
-                // An ip that does not parse as an address leaves the session created and
-                // subscribed but never connected. No error is raised and no callback fires.
+                // An ip that does not parse as an address is taken as a host name and resolved
+                // through DnsEndPoint.
                 if (true == System.Net.IPAddress.TryParse(ip, out address))
                     tcpSession.Connect(new System.Net.IPEndPoint(address, port));
+                else
+                    tcpSession.Connect(new System.Net.DnsEndPoint(ip, port));
             }
             else
             {

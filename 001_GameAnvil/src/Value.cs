@@ -121,9 +121,8 @@ namespace GameAnvil
         {
             public string Name;
             /// <summary>
-            /// Type is taken from the current message's field descriptor. A Bytes field is reported
-            /// as Int, and any type not listed throws. With no message or no name, the type is
-            /// Null.
+            /// Type is taken from the current message's field descriptor. A Bytes field, like any
+            /// type not listed, throws. With no message or no name, the type is Null.
             /// </summary>
             override public ValueType Type { 
                 get {
@@ -137,13 +136,13 @@ namespace GameAnvil
                             case Google.Protobuf.Reflection.FieldType.Int64:
                             case Google.Protobuf.Reflection.FieldType.UInt32:
                             case Google.Protobuf.Reflection.FieldType.UInt64:
-                            case Google.Protobuf.Reflection.FieldType.Bytes:
                                 return ValueType.Int;
                             case Google.Protobuf.Reflection.FieldType.Double:
                             case Google.Protobuf.Reflection.FieldType.Float:
                                 return ValueType.Float;
                             case Google.Protobuf.Reflection.FieldType.String:
                                 return ValueType.String;
+                            case Google.Protobuf.Reflection.FieldType.Bytes:
                             default:
                                 throw new NotSupportedException();
                         }
@@ -171,6 +170,20 @@ namespace GameAnvil
                 Google.Protobuf.Reflection.FieldDescriptor field = CurrMsg.Descriptor.FindFieldByName(Name);
                 this.value = field.Accessor.GetValue(CurrMsg);
                 return value;
+            }
+
+            /// <summary>
+            /// The field's long, uint, ulong or double is converted to the Int or Float its Type
+            /// reports, while GetValue keeps it as the field holds it.
+            /// </summary>
+            override public int GetInt()
+            {
+                return Convert.ToInt32(GetValue());
+            }
+
+            override public float GetFloat()
+            {
+                return Convert.ToSingle(GetValue());
             }
         }
 
@@ -694,8 +707,8 @@ namespace GameAnvil
         }
 
         /// <summary>
-        /// Direct unboxing casts: the boxed value must be exactly that type. A boxed long or double
-        /// here, for example from an Int64 or Double message field, throws InvalidCastException.
+        /// Direct unboxing casts: the boxed value must be exactly that type, or the cast throws
+        /// InvalidCastException. MessageParam converts its field's value instead.
         /// </summary>
         public virtual bool GetBool()
         {

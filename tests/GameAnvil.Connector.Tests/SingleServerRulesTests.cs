@@ -2,6 +2,8 @@ using System.Diagnostics;
 using System.Text;
 using GameAnvil.Defines;
 using GameAnvil.User.Interface;
+using Google.Protobuf;
+using WellKnown = Google.Protobuf.WellKnownTypes;
 using Protocol = Com.Privilix.Gameanvilcore.Protocol;
 
 namespace GameAnvil.Tests;
@@ -115,6 +117,22 @@ public class SingleServerRulesTests : SingleServerSession
         Assert.Equal(5.5f, state.GetFloatVariable("avg"));
         Assert.Equal(4, SingleServer.Instance.GetHandlerIntVariable("half"));
         Assert.Null(SingleServer.GetServerVariable("gone"));
+    }
+
+    [Fact]
+    public void MessageParamsOfWideNumberFieldsComputeAndBytesAreRefused()
+    {
+        try
+        {
+            foreach (IMessage msg in new IMessage[] { new WellKnown.Int64Value { Value = 6 }, new WellKnown.UInt32Value { Value = 6 }, new WellKnown.UInt64Value { Value = 6 }, new WellKnown.DoubleValue { Value = 6 } })
+            {
+                Value.CurrMsg = msg;
+                Assert.Equal(8f, Convert.ToSingle(Value.Sum(Value.MsgParam("value"), Value.Const(2)).GetValue()));
+            }
+            Value.CurrMsg = new WellKnown.BytesValue { Value = ByteString.CopyFromUtf8("ab") };
+            Assert.Throws<NotSupportedException>(() => Value.MsgParam("value").Copy());
+        }
+        finally { Value.CurrMsg = null; }
     }
 
     [Fact]

@@ -200,7 +200,7 @@ namespace GameAnvil.Network
             };
 
             byte[] headerBytes = header.ToByteArray();
-            if(headerBytes.Length > MAX_HEADER_SIZE)
+            if(headerBytes.Length >= MAX_HEADER_SIZE)
             {
                 throw new Exception("PacketSizeOverException");
             }
