@@ -343,8 +343,7 @@ namespace GameAnvil
             DontDestroyOnLoad(gameObject);
 
             GameAnvilLogger.Threshold = threshold;
-            // Routes library log output to the Unity console. OnDestroy does not remove this
-            // handler.
+            // Routes library log output to the Unity console. OnDestroy removes this handler.
             GameAnvilLogger.LogListener += Debug.Log;
 
             GameAnvilLogger.Debug("GameAnvil Manager created.");
@@ -390,6 +389,7 @@ namespace GameAnvil
             Logout();   // async
 
             GameAnvilLogger.Debug("GameAnvilConnector Holder is destroyed.");
+            GameAnvilLogger.LogListener -= Debug.Log;
 
             Instance = null;
         }
@@ -535,7 +535,7 @@ namespace GameAnvil
         /// <summary>
         /// Unwinds the session step by step and skips any step that is not set up. Connector and
         /// user references are always cleared, and the method ends in NOT_CONNECTED unless the
-        /// server rejects the logout.
+        /// server rejects the logout or the logout throws.
         /// </summary>
         async Task<LogoutResult> InternalLogout(Payload logoutPayload = null)
         {
@@ -550,7 +550,18 @@ namespace GameAnvil
                         if (UserController.IsLoggedIn)
                         {
                             State = LoginState.LOGOUT_IN_PROGRESS;
-                            logoutResult = await UserController.Logout(logoutPayload);
+                            try
+                            {
+                                logoutResult = await UserController.Logout(logoutPayload);
+                            }
+                            catch (Exception)
+                            {
+                                // A logout that throws leaves the session as it was, as a
+                                // rejected one does below.
+                                State = LoginState.LOGIN_COMPLETE;
+
+                                throw;
+                            }
                             // When the server rejects the logout, the state goes back to
                             // LOGIN_COMPLETE and the connection stays open, so the caller can try
                             // again.

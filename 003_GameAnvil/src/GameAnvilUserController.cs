@@ -59,15 +59,15 @@ namespace GameAnvil {
                         payload) => {
                         value.Invoke(this, resultCodeMatchPartyStart, payload);
                     });
-                user.OnMatchPartyStart += wrapper;
                 // Dictionary.Add throws on a duplicate key, so adding the same handler twice fails
-                // here, after the second wrapper is already attached to the user.
+                // here, before the second wrapper is attached to the user.
                 onMatchPartyStartCallbacks.Add(value, wrapper);
+                user.OnMatchPartyStart += wrapper;
             }
             remove {
-                // Removing a handler that was never added does nothing. The dictionary entry is
-                // kept after removal, so adding the same handler again throws.
-                if (onMatchPartyStartCallbacks.TryGetValue(value,
+                // Removing a handler that was never added does nothing. The dictionary entry goes
+                // with the removal, so the same handler can be added again.
+                if (onMatchPartyStartCallbacks.Remove(value,
                     out Action<GameAnvilUser, ResultCodeMatchPartyStart, Payload> wrapper)) {
                     user.OnMatchPartyStart -= wrapper;
                 }
@@ -86,11 +86,11 @@ namespace GameAnvil {
                     new Action<GameAnvilUser, ResultCodeMatchPartyCancel>((gameAnvilUser, resultCodeMatchPartyCancel) => {
                         value.Invoke(this, resultCodeMatchPartyCancel);
                     });
-                user.OnMatchPartyCancel += wrapper;
                 OnMatchPartyCancelWrappedCallbacks.Add(value, wrapper);
+                user.OnMatchPartyCancel += wrapper;
             }
             remove {
-                if (OnMatchPartyCancelWrappedCallbacks.TryGetValue(value,
+                if (OnMatchPartyCancelWrappedCallbacks.Remove(value,
                     out Action<GameAnvilUser, ResultCodeMatchPartyCancel> wrapper)) {
                     user.OnMatchPartyCancel -= wrapper;
                 }
@@ -111,11 +111,11 @@ namespace GameAnvil {
                         matchResult) => {
                         value.Invoke(this, resultCodeMatchUserDone, matchResult);
                     });
-                user.OnMatchUserDone += wrapper;
                 OnMatchUserDoneWrappedCallbacks.Add(value, wrapper);
+                user.OnMatchUserDone += wrapper;
             }
             remove {
-                if (OnMatchUserDoneWrappedCallbacks.TryGetValue(value,
+                if (OnMatchUserDoneWrappedCallbacks.Remove(value,
                     out Action<GameAnvilUser, ResultCodeMatchUserDone, MatchResult> wrapper)) {
                     user.OnMatchUserDone -= wrapper;
                 }
@@ -138,11 +138,11 @@ namespace GameAnvil {
             add {
                 // The user argument is dropped, and the handler gets this controller in its place.
                 Action<GameAnvilUser> wrapper = new Action<GameAnvilUser>(gameAnvilUser => { value.Invoke(this); });
-                user.OnMatchUserTimeout += wrapper;
                 onMatchUserTimeoutWrappedCallbacks.Add(value, wrapper);
+                user.OnMatchUserTimeout += wrapper;
             }
             remove {
-                if (onMatchUserTimeoutWrappedCallbacks.TryGetValue(value,
+                if (onMatchUserTimeoutWrappedCallbacks.Remove(value,
                     out Action<GameAnvilUser> wrapper)) {
                     user.OnMatchUserTimeout -= wrapper;
                 }
@@ -159,11 +159,11 @@ namespace GameAnvil {
             add {
                 Action<GameAnvilUser, MoveChannelResult> wrapper = new Action<GameAnvilUser, MoveChannelResult>(
                     (gameAnvilUser, moveChannelResult) => { value.Invoke(this, moveChannelResult); });
-                user.OnMoveChannel += wrapper;
                 OnMoveChannelWrappedCallbacks.Add(value, wrapper);
+                user.OnMoveChannel += wrapper;
             }
             remove {
-                if (OnMoveChannelWrappedCallbacks.TryGetValue(value,
+                if (OnMoveChannelWrappedCallbacks.Remove(value,
                     out Action<GameAnvilUser, MoveChannelResult> wrapper)) {
                     user.OnMoveChannel -= wrapper;
                 }
@@ -178,11 +178,11 @@ namespace GameAnvil {
             add {
                 Action<GameAnvilUser, string> wrapper =
                     new Action<GameAnvilUser, string>((gameAnvilUser, message) => { value.Invoke(this, message); });
-                user.OnNotice += wrapper;
                 OnNoticeWrappedCallbacks.Add(value, wrapper);
+                user.OnNotice += wrapper;
             }
             remove {
-                if (OnNoticeWrappedCallbacks.TryGetValue(value, out Action<GameAnvilUser, string> wrapper)) {
+                if (OnNoticeWrappedCallbacks.Remove(value, out Action<GameAnvilUser, string> wrapper)) {
                     user.OnNotice -= wrapper;
                 }
             }
@@ -219,11 +219,11 @@ namespace GameAnvil {
             add {
                 Action<GameAnvilUser, Payload> wrapper =
                     new Action<GameAnvilUser, Payload>((gameAnvilUser, payload) => { value.Invoke(this, payload); });
-                user.OnForceLogout += wrapper;
                 OnForceLogoutWrappedCallbacks.Add(value, wrapper);
+                user.OnForceLogout += wrapper;
             }
             remove {
-                if (OnForceLogoutWrappedCallbacks.TryGetValue(value, out Action<GameAnvilUser, Payload> wrapper)) {
+                if (OnForceLogoutWrappedCallbacks.Remove(value, out Action<GameAnvilUser, Payload> wrapper)) {
                     user.OnForceLogout -= wrapper;
                 }
             }
@@ -253,11 +253,11 @@ namespace GameAnvil {
                         // instead of through Invoke.
                         value(this, resultCodeSessionClose, payload);
                     });
-                user.OnSessionClose += wrapper;
                 OnSessionCloseWrappedCallbacks.Add(value, wrapper);
+                user.OnSessionClose += wrapper;
             }
             remove {
-                if (OnSessionCloseWrappedCallbacks.TryGetValue(value,
+                if (OnSessionCloseWrappedCallbacks.Remove(value,
                     out Action<GameAnvilUser, ResultCodeSessionClose, Payload> wrapper)) {
                     user.OnSessionClose -= wrapper;
                 }
@@ -277,11 +277,11 @@ namespace GameAnvil {
             add {
                 Action<GameAnvilUser, string> wrapper =
                     new Action<GameAnvilUser, string>((gameAnvilUser, message) => { value(this, message); });
-                user.OnAdminKickout += wrapper;
                 OnAdminKickoutWrappedCallbacks.Add(value, wrapper);
+                user.OnAdminKickout += wrapper;
             }
             remove {
-                if (OnAdminKickoutWrappedCallbacks.TryGetValue(value, out Action<GameAnvilUser, string> wrapper)) {
+                if (OnAdminKickoutWrappedCallbacks.Remove(value, out Action<GameAnvilUser, string> wrapper)) {
                     user.OnAdminKickout -= wrapper;
                 }
             }
@@ -302,11 +302,11 @@ namespace GameAnvil {
                     new Action<GameAnvilUser, int, Payload>((gameAnvilUser, roomId, payload) => {
                         value(this, roomId, payload);
                     });
-                user.OnForceLeaveRoom += wrapper;
                 OnForceLeaveRoomWrappedCallbacks.Add(value, wrapper);
+                user.OnForceLeaveRoom += wrapper;
             }
             remove {
-                if (OnForceLeaveRoomWrappedCallbacks.TryGetValue(value, out Action<GameAnvilUser, int, Payload> wrapper)) {
+                if (OnForceLeaveRoomWrappedCallbacks.Remove(value, out Action<GameAnvilUser, int, Payload> wrapper)) {
                     user.OnForceLeaveRoom -= wrapper;
                 }
             }

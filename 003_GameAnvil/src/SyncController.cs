@@ -681,7 +681,9 @@ namespace GameAnvil
         internal static void DestroyGameObject (Sync syncGO)
         {
             // UnityEngine.Object.Destroy takes effect at the end of the frame, so the object still
-            // exists for the rest of the current frame.
+            // exists for the rest of the current frame. An id with no object (a null lookup) is
+            // ignored.
+            if (syncGO == null) return;
             UnityEngine.Object.Destroy(syncGO.gameObject);
             if (SyncController.Instance != null && SyncController.Instance.useSynchronizeLog) UnityEngine.Debug.Log("SyncDestroy::DestroyGameObject() - Destroy GameObject Success.");
         }

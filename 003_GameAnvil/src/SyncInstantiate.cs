@@ -47,10 +47,12 @@ namespace GameAnvil {
         
         /// <summary>
         /// Used for objects the server announces. The SyncId comes from the server, and the object
-        /// is marked REMOTE so it differs from locally created ones.
+        /// is marked REMOTE so it differs from locally created ones. Null when DoInstantiate returns
+        /// null.
         /// </summary>
         private static GameObject RemoteInstantiate(long syncId, string prefabName, Vector3 position, Quaternion rotation) {
             GameObject syncGO = DoInstantiate(prefabName, position, rotation);
+            if (syncGO == null) return null;
 
             var sync = syncGO.GetComponent<Sync>();
             sync.SyncId = syncId;
@@ -77,8 +79,8 @@ namespace GameAnvil {
         
         private static GameObject ObjectInstantiate(string prefabName, Vector3 position, Quaternion rotation) {
             var manager = GameAnvilManager.Instance;
-            var isConnected = manager.ConnectorController.IsConnected;
-            var isRoom = manager.UserController.IsJoinedRoom;
+            var isConnected = manager.ConnectorController?.IsConnected == true;
+            var isRoom = manager.UserController?.IsJoinedRoom == true;
             
             // Connection is checked first. Without a connection the room check does not decide the
             // result.
@@ -157,6 +159,7 @@ namespace GameAnvil {
                         getPositionfromTransformData(syncData.TransformSync.Transform),
                         getRotationfromTransformData(syncData.TransformSync.Transform)
                     );
+                    if (syncGO == null) continue;
                     
                     // Applies the full initial state, not just position and rotation, before the
                     // onInstantiate callback sees the object.

@@ -115,9 +115,11 @@ namespace GameAnvil {
                     return;
                 }
 
-                // The object id is recycled only when the id was in both maps and belongs to this
-                // client's key. Ids from other clients are never queued for reuse.
-                if (syncGOs.Remove(syncId) && sendSyncs.Remove(syncId)) {
+                // The object id is recycled only when the id had an object and belongs to this
+                // client's key, whether or not a flush already sent its queued data. Ids from
+                // other clients are never queued for reuse.
+                if (syncGOs.Remove(syncId)) {
+                    sendSyncs.Remove(syncId);
                     int objectId = SyncIdentity.getObjectIdFromSyncId(syncId);
                     long syncKey = SyncIdentity.getSyncKeyFromSyncId(syncId);
                     if (objectId != -1 && MySyncKey == syncKey)

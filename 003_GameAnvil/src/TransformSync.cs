@@ -53,10 +53,12 @@ namespace GameAnvil {
 
             Protocol.Transform transformData = syncData.TransformSync.Transform;
 
-            // World position and rotation are always applied, even when useLocal makes the sender
-            // send local values.
-            if (synchronizePosition) transform.position = getPosition(transformData);
-            if (synchronizeRotation) transform.rotation = getQuaternion(transformData);
+            // Position and rotation are applied as local values when useLocal makes the sender send
+            // local values, and as world values otherwise.
+            if (synchronizePosition && useLocal) transform.localPosition = getPosition(transformData);
+            else if (synchronizePosition) transform.position = getPosition(transformData);
+            if (synchronizeRotation && useLocal) transform.localRotation = getQuaternion(transformData);
+            else if (synchronizeRotation) transform.rotation = getQuaternion(transformData);
             if (synchronizeScale) transform.localScale = getScale(transformData);
             if (useSynchronizeLog) Debug.Log("TransformSync::onSynchronize() - SyncId: " + sync.SyncId + ", SyncData: " + syncData);
             

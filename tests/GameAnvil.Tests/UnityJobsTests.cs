@@ -166,6 +166,21 @@ public class UnityJobsTests : GameServerSession, IDisposable
         Assert.Empty(SyncStorage.syncGOs);
     }
 
+    [Fact]
+    public void ALogoutThatThrowsLeavesTheSessionLoggedIn()
+    {
+        Play(async () =>
+        {
+            await Login();
+            await manager.UserController.MatchUserStart("Battle", "alone" + manager.accountId);
+            await Assert.ThrowsAsync<GameAnvil.Exceptions.MatchUserInProgress>(() => manager.Logout());
+            Assert.Equal(GameAnvilManager.LoginState.LOGIN_COMPLETE, manager.State);
+
+            await manager.UserController.MatchUserCancel("Battle");
+            Assert.Null((await manager.Logout()).logoutFailReasonCode);
+        });
+    }
+
     [Theory]
     [InlineData("forcelogout")]
     [InlineData("closeconnection")]
@@ -201,15 +216,24 @@ public class UnityJobsTests : GameServerSession, IDisposable
     [Fact]
     public void InstantiateOutsideARoomGivesNull()
     {
-        GameObject player = new GameObject("placeholder");
+        GameObject player = new GameObject("placeholder"), loggedOut = player;
 
         Play(async () =>
         {
+            loggedOut = sync.Instantiate("Player", Vector3.zero, Quaternion.identity);
             await Login();
             player = sync.Instantiate("Player", Vector3.zero, Quaternion.identity);
+
+            // A room object whose prefab this client lacks is skipped.
+            await manager.UserController.CreateRoom("", "PLAY", "");
+            var missing = new Protocol.Sync { PrefabName = "Missing", TransformSync = new() { Transform = At(0f) } };
+            sync.OnInitSync(new Protocol.InitSync { SyncKey = 1, SyncMap = new() { Syncs = { [PeerObject] = missing } } });
+            sync.InstantiateSyncObject();
         });
 
+        Assert.Null(loggedOut);
         Assert.Null(player);
+        Assert.Null(SyncStorage.getSyncGameObjectById(PeerObject));
     }
 
     [Fact]
@@ -227,6 +251,7 @@ public class UnityJobsTests : GameServerSession, IDisposable
             Assert.Equal((1L << 32) + 1, mine.SyncId);
             Assert.Equal(("Player", 2f), (created[0].PrefabName, created[0].Transform.PositionY));
 
+            sync.OnDestroySync(new Protocol.DestroySync { SyncId = PeerObject, SyncKey = 2 }); // no object yet: ignored
             var copy = await PeerCreates(peer, "Player");
             Assert.Equal(CreatedOption.REMOTE, copy.GetComponent<Sync>().CreatedOption);
             Assert.Equal(5f, copy.transform.position.x);
@@ -353,6 +378,24 @@ public class UnityJobsTests : GameServerSession, IDisposable
     }
 
     [Fact]
+    public void AUseLocalCopyTakesTheValuesAsLocal()
+    {
+        Play(() =>
+        {
+            var parent = new GameObject("Parent");
+            parent.transform.position = new Vector3(10f, 0f, 0f);
+            var copy = new GameObject("Player").AddComponent<TransformSync>();
+            copy.transform.SetParent(parent.transform, false);
+            typeof(TransformSync).GetField("useLocal", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(copy, true);
+
+            ((ISync)copy).OnSynchronize(new Protocol.Sync { TransformSync = new Protocol.TransformSync { Transform = At(1f) } });
+
+            Assert.Equal(1f, copy.transform.localPosition.x);
+            return Task.CompletedTask;
+        });
+    }
+
+    [Fact]
     public void CustomPropertiesFromBeforeJoiningAndAfter()
     {
         var received = new List<(string, bool)>();
@@ -441,6 +484,25 @@ public class UnityJobsTests : GameServerSession, IDisposable
             Assert.False(manager.UserController.IsJoinedRoom);
             Assert.True(player == null);
         });
+    }
+
+    [Fact]
+    public void AHandlerRemovedFromTheUserControllerCanBeAddedAgain()
+    {
+        var controller = new GameAnvilUserController(new GameAnvilUser(NewConnector(), "Game", 1));
+        Action<GameAnvilUserController, ResultCodeMatchPartyStart, Payload> partyStart = (_, _, _) => { };
+        Action<GameAnvilUserController, string> notice = (_, _) => { };
+        Action<GameAnvilUserController, ResultCodeSessionClose, Payload> sessionClose = (_, _, _) => { };
+
+        controller.OnMatchPartyStart += partyStart;
+        controller.OnMatchPartyStart -= partyStart;
+        controller.OnMatchPartyStart += partyStart;
+        controller.OnNotice += notice;
+        controller.OnNotice -= notice;
+        controller.OnNotice += notice;
+        controller.OnSessionClose += sessionClose;
+        controller.OnSessionClose -= sessionClose;
+        controller.OnSessionClose += sessionClose;
     }
 
     void IDisposable.Dispose()
