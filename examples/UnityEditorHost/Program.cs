@@ -1,4 +1,4 @@
-// Does the Unity editor's part for the editor code (004) on the stand-ins: runs the GameObject/GameAnvil menu items
+// Does the Unity editor's part for the editor code (GameAnvil.Unity.Editor) on the stand-ins: runs the GameObject/GameAnvil menu items
 // on a selected object, then opens the sync components' inspectors outside play mode and in it.
 // dotnet run --project examples/UnityEditorHost
 using System;

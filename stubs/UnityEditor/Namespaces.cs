@@ -1,4 +1,4 @@
-// Stand-in for the Unity editor, written for this project: 004 imports these namespaces but calls nothing in them.
+// Stand-in for the Unity editor, written for this project: GameAnvil.Unity.Editor imports these namespaces but calls nothing in them.
 namespace UnityEditor.AnimatedValues
 {
     public class AnimBool

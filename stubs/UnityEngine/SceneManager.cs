@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine, written for this project: 004 imports this namespace but calls nothing in it.
+// Stand-in for the Unity engine, written for this project: GameAnvil.Unity.Editor imports this namespace but calls nothing in it.
 namespace UnityEngine.SceneManagement
 {
     public static class SceneManager

@@ -6,7 +6,7 @@ using GameAnvil.Socket;
 namespace GameAnvil.Tests;
 
 /// <summary>
-/// 002's connection agent over the real sockets against the stand-in game server, updated as a caller updates it.
+/// GameAnvil.Connector's connection agent over the real sockets against the stand-in game server, updated as a caller updates it.
 /// </summary>
 [Collection(nameof(SingleServer))]
 public class GameServerConnectionTests : IDisposable

@@ -5,7 +5,7 @@ using UnityEngine;
 namespace GameAnvil.Tests;
 
 /// <summary>
-/// The editor part (004) on the editor stand-in, as the editor runs it: menu items on the selected
+/// The editor part (GameAnvil.Unity.Editor) on the editor stand-in, as the editor runs it: menu items on the selected
 /// object, inspectors opened on a component (OnEnable) and drawn (OnInspectorGUI) before and in play mode.
 /// </summary>
 [Collection(nameof(ProtocolState))]

@@ -7,7 +7,7 @@ using Protocol = Com.Privilix.Gameanvil.Protocol;
 namespace GameAnvil.Tests;
 
 /// <summary>
-/// Each job of the Unity part (003) on the engine stand-in, as a scene runs it: the test drives the
+/// Each job of the Unity part (GameAnvil.Unity) on the engine stand-in, as a scene runs it: the test drives the
 /// frames and its scenario runs on the engine's main thread, against the stand-in game server. The
 /// other room member is a plain GameAnvilUser.
 /// </summary>
