@@ -22,7 +22,7 @@ namespace GameAnvil
         {
         }
 
-        internal virtual bool Excute()
+        internal virtual bool Execute()
         {
             throw new NotImplementedException();
         }
@@ -310,7 +310,7 @@ namespace GameAnvil
                 Handler = handler;
             }
 
-            internal override bool Excute()
+            internal override bool Execute()
             {
                 if (Handler != null)
                 {
@@ -335,7 +335,7 @@ namespace GameAnvil
                 StateName = state;
             }
 
-            internal override bool Excute()
+            internal override bool Execute()
             {
                 return State.ChangeState(StateName);
             }
@@ -386,7 +386,7 @@ namespace GameAnvil
                 return this;
             }
 
-            internal override bool Excute()
+            internal override bool Execute()
             {
 
                 int ret = 0;
@@ -469,7 +469,7 @@ namespace GameAnvil
                 DelMessageCondition = delMessageCondition;
             }
 
-            internal override bool Excute()
+            internal override bool Execute()
             {
                 if (Value.CurrMsg == null)
                 {
@@ -505,11 +505,11 @@ namespace GameAnvil
                 }
             }
 
-            internal override bool Excute()
+            internal override bool Execute()
             {
                 for (int i = 0; i < Handlers.Count; ++i)
                 {
-                    if (Handlers[i].Excute())
+                    if (Handlers[i].Execute())
                     {
                         return true;
                     }
@@ -574,7 +574,7 @@ namespace GameAnvil
                 }
             }
 
-            internal override bool Excute()
+            internal override bool Execute()
             {
                 if (Message == null)
                 {
@@ -596,7 +596,7 @@ namespace GameAnvil
                 return true;
             }
 
-            internal override bool Excute()
+            internal override bool Execute()
             {
                 if (Message == null)
                 {
@@ -635,7 +635,7 @@ namespace GameAnvil
                 return false;
             }
 
-            internal override bool Excute()
+            internal override bool Execute()
             {
                 Snd snd = new Snd();
                 if (Del != null)
@@ -667,7 +667,7 @@ namespace GameAnvil
                 return ProtocolManager.GetInstance().IsMessage(msgId, msgA);
             }
 
-            internal override bool Excute()
+            internal override bool Execute()
             {
                 if (Value.CurrSeqNo != 0)
                 {
@@ -723,7 +723,7 @@ namespace GameAnvil
                 return RcvMsgId == msgId;
             }
 
-            internal override bool Excute()
+            internal override bool Execute()
             {
                 if (Value.CurrSeqNo != 0)
                 {
@@ -776,7 +776,7 @@ namespace GameAnvil
                 return ProtocolManager.GetInstance().IsMessage(msgId, msgA);
             }
 
-            internal override bool Excute()
+            internal override bool Execute()
             {
                 if (Value.CurrSeqNo != 0)
                 {
@@ -835,7 +835,7 @@ namespace GameAnvil
                 return ProtocolManager.GetInstance().IsMessage(msgId, msgA);
             }
 
-            internal override bool Excute()
+            internal override bool Execute()
             {
                 if (Value.CurrSeqNo == 0)
                 {
@@ -889,7 +889,7 @@ namespace GameAnvil
                 return RcvMsgId == msgId;
             }
 
-            internal override bool Excute()
+            internal override bool Execute()
             {
                 if (Value.CurrSeqNo == 0)
                 {
@@ -943,7 +943,7 @@ namespace GameAnvil
                 return ProtocolManager.GetInstance().IsMessage(msgId, msgA);
             }
 
-            internal override bool Excute()
+            internal override bool Execute()
             {
                 if (Value.CurrSeqNo == 0)
                 {
@@ -1010,11 +1010,11 @@ namespace GameAnvil
                 }
             }
 
-            internal override bool Excute()
+            internal override bool Execute()
             {
                 for (int i = 0; i < Handler.Count; ++i)
                 {
-                    if (!Handler[i].Excute())
+                    if (!Handler[i].Execute())
                     {
                         return false;
                     }
@@ -1083,7 +1083,7 @@ namespace GameAnvil
                     Value.State = state;
             }
 
-            internal override bool Excute()
+            internal override bool Execute()
             {
                 switch (Scope)
                 {
@@ -1118,7 +1118,7 @@ namespace GameAnvil
                 Name = name;
             }
 
-            internal override bool Excute()
+            internal override bool Execute()
             {
                 switch (Scope)
                 {

@@ -410,7 +410,7 @@ namespace GameAnvil
             if (this.HandlersOnStart.Count > 0)
             {
                 foreach (Handler handler in this.HandlersOnStart)
-                    handler.Excute();
+                    handler.Execute();
 
                 SingleServer.onLog(Defines.LogLevel.Trace, "[State:" + this.Name + "]OnStart() excute " + this.HandlersOnStart.Count + " handlers");
             }
@@ -456,7 +456,7 @@ namespace GameAnvil
         public virtual void OnUpdate(bool IsPaused)
         {
             foreach (Handler handler in this.HandlersOnUpdate)
-                handler.Excute();
+                handler.Execute();
         }
 
         /// <summary>
@@ -481,11 +481,11 @@ namespace GameAnvil
             Value.CurrSeqNo = seqNo;
             Value.CurrMsg = message;
 
-            int excuted = 0;
+            int executed = 0;
             foreach (Handler handler in this.HandlersOnMessage)
             {
-                if (handler.Excute())
-                    excuted++;
+                if (handler.Execute())
+                    executed++;
             }
 
             Value.CurrMsg = null;
@@ -494,11 +494,11 @@ namespace GameAnvil
             // Ping messages are excluded from the verbose log so that heartbeat traffic does not
             // flood it.
             if (!(message is Com.Privilix.Gameanvilcore.Protocol.Ping))
-                SingleServer.onLog(Defines.LogLevel.Trace, "[State:" + this.Name + "]OnMessage() excute " + excuted + " handlers for " + message.GetType().Name);
+                SingleServer.onLog(Defines.LogLevel.Trace, "[State:" + this.Name + "]OnMessage() excute " + executed + " handlers for " + message.GetType().Name);
 
             // True when at least one handler reported execution, which stops the parent from also
             // handling the message.
-            return excuted > 0;
+            return executed > 0;
         }
 
         internal bool OnMessageInternal(int seqNo, InternalPacket internalPacket)
@@ -521,11 +521,11 @@ namespace GameAnvil
             Value.CurrMsg = message;
             Value.CurrPcket = packet;
 
-            int excuted = 0;
+            int executed = 0;
             foreach (Handler handler in this.HandlersOnMessage)
             {
-                if (handler.Excute())
-                    excuted++;
+                if (handler.Execute())
+                    executed++;
             }
 
             Value.CurrPcket = null;
@@ -535,12 +535,12 @@ namespace GameAnvil
             if (!(message is Com.Privilix.Gameanvilcore.Protocol.Ping))
             {
                 if (message != null)
-                    SingleServer.onLog(Defines.LogLevel.Trace, "[State:" + this.Name + "]OnMessage() excute " + excuted + " handlers for " + message.GetType().Name);
+                    SingleServer.onLog(Defines.LogLevel.Trace, "[State:" + this.Name + "]OnMessage() excute " + executed + " handlers for " + message.GetType().Name);
                 else
-                    SingleServer.onLog(Defines.LogLevel.Trace, "[State:" + this.Name + "]OnMessage() excute " + excuted + " handlers for CustomMessage " + ProtocolManager.GetInstance().GetMsgIndex(packet.GetMsgId()));
+                    SingleServer.onLog(Defines.LogLevel.Trace, "[State:" + this.Name + "]OnMessage() excute " + executed + " handlers for CustomMessage " + ProtocolManager.GetInstance().GetMsgIndex(packet.GetMsgId()));
             }
 
-            return excuted > 0;
+            return executed > 0;
         }
 
         /// <summary>
@@ -561,7 +561,7 @@ namespace GameAnvil
             if (this.HandlersOnEnd.Count > 0)
             {
                 foreach (Handler handler in this.HandlersOnEnd)
-                    handler.Excute();
+                    handler.Execute();
 
                 SingleServer.onLog(Defines.LogLevel.Trace, "[State:" + this.Name + "]OnEnd() excute " + this.HandlersOnEnd.Count + " handlers");
             }

@@ -52,15 +52,15 @@ public class SingleServerRulesTests : SingleServerSession
     [InlineData(ConditionType.GreaterThen, 2, 2f, false)]
     public void ConditionComparesNumbers(ConditionType type, int left, float right, bool expected)
     {
-        Assert.Equal(expected, new Handler.Condition(type, Value.Const(left), Value.Const(right)).Excute());
+        Assert.Equal(expected, new Handler.Condition(type, Value.Const(left), Value.Const(right)).Execute());
     }
 
     [Fact]
     public void ConditionComparesStringsAndBoolsAndRefusesMixedTypes()
     {
-        Assert.True(Handler.IsLessThen(Value.Const("a"), Value.Const("b")).Excute());
-        Assert.True(Handler.IsFalse(Value.Const(false)).Excute());
-        Assert.Throws<NotSupportedException>(() => Handler.IsEquals(Value.Const("1"), Value.Const(1)).Excute());
+        Assert.True(Handler.IsLessThen(Value.Const("a"), Value.Const("b")).Execute());
+        Assert.True(Handler.IsFalse(Value.Const(false)).Execute());
+        Assert.Throws<NotSupportedException>(() => Handler.IsEquals(Value.Const("1"), Value.Const(1)).Execute());
     }
 
     [Fact]
