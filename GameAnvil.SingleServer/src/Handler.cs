@@ -730,12 +730,12 @@ namespace GameAnvil
                     return false;
                 }
 
-                if (Value.CurrPcket == null)
+                if (Value.CurrPacket == null)
                 {
                     return false;
                 }
 
-                if (Value.CurrPcket.GetMsgId() != RcvMsgId)
+                if (Value.CurrPacket.GetMsgId() != RcvMsgId)
                 {
                     return false;
                 }
@@ -744,7 +744,7 @@ namespace GameAnvil
                 PacketSender snd = new PacketSender(SndMsgId);
                 if (Del != null)
                 {
-                    success = Del(Value.CurrPcket, snd);
+                    success = Del(Value.CurrPacket, snd);
                 }
 
                 if (success)
@@ -896,12 +896,12 @@ namespace GameAnvil
                     return false;
                 }
 
-                if (Value.CurrPcket == null)
+                if (Value.CurrPacket == null)
                 {
                     return false;
                 }
 
-                if (Value.CurrPcket.GetMsgId() != RcvMsgId)
+                if (Value.CurrPacket.GetMsgId() != RcvMsgId)
                 {
                     return false;
                 }
@@ -910,7 +910,7 @@ namespace GameAnvil
                 PacketSender snd = new PacketSender(SndMsgId);
                 if (Del != null)
                 {
-                    success = Del(Value.CurrPcket, snd);
+                    success = Del(Value.CurrPacket, snd);
                 }
 
                 if (success)

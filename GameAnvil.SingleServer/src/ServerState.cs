@@ -511,7 +511,7 @@ namespace GameAnvil
 
         /// <summary>
         /// GetIMessage can return null for a custom message id; handlers then see a null CurrMsg
-        /// and must work from CurrPcket instead, and the log line falls back to the custom message
+        /// and must work from CurrPacket instead, and the log line falls back to the custom message
         /// index.
         /// </summary>
         public virtual bool OnMessage(int seqNo, Packet packet)
@@ -519,7 +519,7 @@ namespace GameAnvil
             IMessage message = SingleServer.Instance.GetIMessage(packet);
             Value.CurrSeqNo = seqNo;
             Value.CurrMsg = message;
-            Value.CurrPcket = packet;
+            Value.CurrPacket = packet;
 
             int executed = 0;
             foreach (Handler handler in this.HandlersOnMessage)
@@ -528,7 +528,7 @@ namespace GameAnvil
                     executed++;
             }
 
-            Value.CurrPcket = null;
+            Value.CurrPacket = null;
             Value.CurrMsg = null;
             Value.CurrSeqNo = 0;
 

@@ -82,7 +82,7 @@ namespace GameAnvil
         /// </summary>
         internal static int CurrSeqNo { get; set; }
         internal static Google.Protobuf.IMessage CurrMsg { get; set; }
-        internal static Packet CurrPcket { get; set; }
+        internal static Packet CurrPacket { get; set; }
 
         public class MessageName : Value
         {
