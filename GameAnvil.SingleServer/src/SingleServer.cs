@@ -14,9 +14,9 @@ namespace GameAnvil
     {
         internal const int MAX_HEADER_SIZE = 256;
 
-        internal const int CUSTOM_PROTOCO_ID = -1;
-        internal const int BASE_PROTOCO_ID = -2;
-        internal const int INTERNAL_PROTOCO_ID = -3;
+        internal const int CUSTOM_PROTOCOL_ID = -1;
+        internal const int BASE_PROTOCOL_ID = -2;
+        internal const int INTERNAL_PROTOCOL_ID = -3;
 
         static SingleServer instance;
         static object lockObj = new object();
@@ -40,7 +40,7 @@ namespace GameAnvil
 
         public string password = "";
 
-        Payload authPaylod = null;
+        Payload authPayload = null;
 
         public bool IsStart { get; private set; }
 
@@ -100,7 +100,7 @@ namespace GameAnvil
             Instance.password = "";
             // This goes through the field directly, which is fine because the Instance access just
             // above it has already created the object.
-            instance.authPaylod = null;
+            instance.authPayload = null;
             // Each Initialize replaces the whole service name map. The empty name maps to 0 so
             // that a default service is always defined.
             Instance.serviceIds = new Dictionary<string, int>();
@@ -160,7 +160,7 @@ namespace GameAnvil
             Instance.deviceId = deviceId;
             Instance.accountId = accountId;
             Instance.password = password;
-            Instance.authPaylod = authPaylod;
+            Instance.authPayload = authPaylod;
         }
 
         /// <summary>
@@ -200,7 +200,7 @@ namespace GameAnvil
                 // happens after conn.Connect has returned.
                 if(string.IsNullOrEmpty(ip))
                 {
-                    SetDefultServerHandler();
+                    SetDefaultServerHandler();
                 }
             }
         }
@@ -215,7 +215,7 @@ namespace GameAnvil
                 {
                     // Auto authentication starts only after a successful connect has started the
                     // server. Otherwise the request would be dropped by Receive.
-                    connection.Authenticate(Instance.deviceId, Instance.accountId, Instance.password, Instance.authPaylod);
+                    connection.Authenticate(Instance.deviceId, Instance.accountId, Instance.password, Instance.authPayload);
                 }
             }
         }
@@ -669,7 +669,7 @@ namespace GameAnvil
             ClearServerVariables();
             Instance.ClearHandlerVariables();
             ClearServerHandlers();
-            SetDefultServerHandler();            
+            SetDefaultServerHandler();            
             ServerStart();
         }
 
@@ -721,7 +721,7 @@ namespace GameAnvil
         /// <summary>
         /// 내장된 기능을 사용할 수 있게 핸들러를 설정합니다.
         /// </summary>
-        static void SetDefultServerHandler()
+        static void SetDefaultServerHandler()
         {
             Instance.RootState.SetOnAuthenticate((AuthenticationReq req, AuthenticationRes res) =>
             {

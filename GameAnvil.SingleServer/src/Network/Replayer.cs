@@ -6,14 +6,14 @@ namespace GameAnvil.Network
     /// </summary>
     public class Replayer
     {
-        Recorder recoreder;
+        Recorder recorder;
         Player player;
 
         HistoryData currentData;
 
         public Replayer(Connector connector)
         {
-            recoreder = new Recorder(connector.core.communicator.EventTrigger);
+            recorder = new Recorder(connector.core.communicator.EventTrigger);
             player = new Player(connector.core.communicator.EventTrigger);
         }
 
@@ -22,12 +22,12 @@ namespace GameAnvil.Network
             // The previous recording is dropped when a new one starts, so Play does nothing until
             // StopRecored has returned a non-empty history.
             currentData = null;
-            recoreder.StartRecord(serviceId, subID);
+            recorder.StartRecord(serviceId, subID);
         }
 
         public void StopRecored()
         {
-            currentData = recoreder.StopRecord();
+            currentData = recorder.StopRecord();
         }
 
         public float GetElapsedRate()
