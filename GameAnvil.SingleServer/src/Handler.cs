@@ -663,8 +663,8 @@ namespace GameAnvil
 
             public override bool IsForMessage(int msgId)
             {
-                MessageDescriptor msgA = (MessageDescriptor)typeof(Rcv).GetProperty("Descriptor").GetValue(null, null);
-                return ProtocolManager.GetInstance().IsMessage(msgId, msgA);
+                MessageDescriptor rcvDescriptor = (MessageDescriptor)typeof(Rcv).GetProperty("Descriptor").GetValue(null, null);
+                return ProtocolManager.GetInstance().IsMessage(msgId, rcvDescriptor);
             }
 
             internal override bool Execute()
@@ -772,8 +772,8 @@ namespace GameAnvil
 
             public override bool IsForMessage(int msgId)
             {
-                MessageDescriptor msgA = (MessageDescriptor)typeof(Rcv).GetProperty("Descriptor").GetValue(null, null);
-                return ProtocolManager.GetInstance().IsMessage(msgId, msgA);
+                MessageDescriptor rcvDescriptor = (MessageDescriptor)typeof(Rcv).GetProperty("Descriptor").GetValue(null, null);
+                return ProtocolManager.GetInstance().IsMessage(msgId, rcvDescriptor);
             }
 
             internal override bool Execute()
@@ -831,8 +831,8 @@ namespace GameAnvil
 
             public override bool IsForMessage(int msgId)
             {
-                MessageDescriptor msgA = (MessageDescriptor)typeof(Rcv).GetProperty("Descriptor").GetValue(null, null);
-                return ProtocolManager.GetInstance().IsMessage(msgId, msgA);
+                MessageDescriptor rcvDescriptor = (MessageDescriptor)typeof(Rcv).GetProperty("Descriptor").GetValue(null, null);
+                return ProtocolManager.GetInstance().IsMessage(msgId, rcvDescriptor);
             }
 
             internal override bool Execute()
@@ -939,8 +939,8 @@ namespace GameAnvil
 
             public override bool IsForMessage(int msgId)
             {
-                MessageDescriptor msgA = (MessageDescriptor)typeof(Rcv).GetProperty("Descriptor").GetValue(null, null);
-                return ProtocolManager.GetInstance().IsMessage(msgId, msgA);
+                MessageDescriptor rcvDescriptor = (MessageDescriptor)typeof(Rcv).GetProperty("Descriptor").GetValue(null, null);
+                return ProtocolManager.GetInstance().IsMessage(msgId, rcvDescriptor);
             }
 
             internal override bool Execute()
@@ -998,23 +998,23 @@ namespace GameAnvil
 
         public class Sequence : Handler
         {
-            List<Handler> Handler = new List<Handler>();
+            List<Handler> Handlers = new List<Handler>();
 
             internal override void SetState(ServerState state)
             {
                 State = state;
 
-                for (int i = 0; i < Handler.Count; ++i)
+                for (int i = 0; i < Handlers.Count; ++i)
                 {
-                    Handler[i].SetState(State);
+                    Handlers[i].SetState(State);
                 }
             }
 
             internal override bool Execute()
             {
-                for (int i = 0; i < Handler.Count; ++i)
+                for (int i = 0; i < Handlers.Count; ++i)
                 {
-                    if (!Handler[i].Execute())
+                    if (!Handlers[i].Execute())
                     {
                         return false;
                     }
@@ -1025,7 +1025,7 @@ namespace GameAnvil
 
             public Sequence Add(Handler handler)
             {
-                Handler.Add(handler);
+                Handlers.Add(handler);
                 return this;
             }
         }
