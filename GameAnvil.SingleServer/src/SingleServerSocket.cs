@@ -206,7 +206,7 @@ namespace GameAnvil
 
             // The body is handed over as raw bytes. The uncompressed size from the header travels
             // with the packet so it can be decompressed later.
-            Packet packet = Packet.CreateWithMsg(header.MsgId, bodyBytes) as Packet;
+            Packet packet = Packet.CreateWithMsg(header.MsgId, bodyBytes);
             packet.SetUncompressSize(header.UncompressSize);
             return packet;
         }
