@@ -181,7 +181,7 @@ namespace GameAnvil
         {
             // headerSize comes from a single byte, so it is at most 255 and this check never
             // triggers.
-            if (headerSize > 256)
+            if (headerSize > SingleServer.MAX_HEADER_SIZE)
                 throw new Exception("header_size over!!! - " + headerSize);
 
             if (headerSize > bytes.Length)
