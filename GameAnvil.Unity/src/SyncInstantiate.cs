@@ -89,26 +89,26 @@ namespace GameAnvil {
                 return null;
             }
 
-            GameObject newSyncGO;
+            GameObject prefab;
             // With the cache on, Resources.Load runs only the first time a name is seen. A null
             // result is cached as well.
-            if (!usePrefabCache || !prefabCache.TryGetValue(prefabName, out newSyncGO)) {
-                newSyncGO = (GameObject)Resources.Load(prefabName, typeof(GameObject));
-                if (usePrefabCache) prefabCache.Add(prefabName, newSyncGO);
+            if (!usePrefabCache || !prefabCache.TryGetValue(prefabName, out prefab)) {
+                prefab = (GameObject)Resources.Load(prefabName, typeof(GameObject));
+                if (usePrefabCache) prefabCache.Add(prefabName, prefab);
             }
-            if (newSyncGO == null) {
+            if (prefab == null) {
                 Debug.LogError("SyncInstantiate::ObjectInstantiate() - Failed to Instantiate prefab: " + prefabName +
                                ". Verify the Prefab is in a Resources folder (and not in a subfolder)");
                 return null;
             }
-            if (newSyncGO.GetComponent<Sync>() == null) {
+            if (prefab.GetComponent<Sync>() == null) {
                 Debug.LogError("SyncInstantiate::ObjectInstantiate() - Failed to Instantiate prefab: " + prefabName +
                                ". Prefab must have a Sync component.");
                 return null;
             }
 
             // Only the instance is returned. The cached prefab asset itself is never modified.
-            GameObject syncGO = UnityEngine.Object.Instantiate(newSyncGO, position, rotation);
+            GameObject syncGO = UnityEngine.Object.Instantiate(prefab, position, rotation);
 
             return syncGO;
         }
