@@ -570,13 +570,13 @@ namespace GameAnvil
                 return;
             }
 
-            SetCustomProperty set_custom_property = new SetCustomProperty()
+            SetCustomProperty setCustomProperty = new SetCustomProperty()
             {
                 Key = key,
                 CustomValue = NewMultiTypeValue<T>(value)
             };
 
-            gameAnvilManager.UserController.SendUser(set_custom_property);
+            gameAnvilManager.UserController.SendUser(setCustomProperty);
         }
 
         public void SetCustomPropertyCas<T>(string key, T value)
@@ -592,14 +592,14 @@ namespace GameAnvil
             // fail rather than overwrite.
             customProperty.TryGetValue(key, out MultiTypeValue expectedValue);
 
-            SetCustomPropertyCas set_CustomPropertyCas = new SetCustomPropertyCas()
+            SetCustomPropertyCas setCustomPropertyCas = new SetCustomPropertyCas()
             {
                 Key = key,
                 CustomValue = NewMultiTypeValue<T>(value),
                 CustomValueExpected = expectedValue
             };
 
-            Instance.gameAnvilManager.UserController.SendUser(set_CustomPropertyCas);
+            Instance.gameAnvilManager.UserController.SendUser(setCustomPropertyCas);
         }
 
         public T GetCustomProperty<T>(string key)
@@ -634,12 +634,12 @@ namespace GameAnvil
                 return;
             }
 
-            RemoveCustomProperty remove_custom_property = new RemoveCustomProperty()
+            RemoveCustomProperty removeCustomProperty = new RemoveCustomProperty()
             {
                 Key = key
             };
 
-            gameAnvilManager.UserController.SendUser(remove_custom_property);
+            gameAnvilManager.UserController.SendUser(removeCustomProperty);
         }
     }
 
