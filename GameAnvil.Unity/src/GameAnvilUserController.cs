@@ -247,7 +247,7 @@ namespace GameAnvil {
         public event Action<GameAnvilUserController, ResultCodeSessionClose, Payload> OnSessionClose {
             add {
                 Action<GameAnvilUser, ResultCodeSessionClose, Payload> wrapper =
-                    new Action<GameAnvilUser, ResultCodeSessionClose, Payload>((GameAnvilUser GameAnvilUser,
+                    new Action<GameAnvilUser, ResultCodeSessionClose, Payload>((GameAnvilUser gameAnvilUser,
                         ResultCodeSessionClose resultCodeSessionClose, Payload payload) => {
                         // Same forwarding as the other events, with the delegate called directly
                         // instead of through Invoke.
