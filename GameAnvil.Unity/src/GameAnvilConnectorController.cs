@@ -77,7 +77,7 @@ namespace GameAnvil
         /// dropped, whichever controller set it.
         /// </summary>
         public void RemoveMessageCallback<TProtoBuffer>() where TProtoBuffer : class, IMessage, new()
-            => ((InternalPacketDispatcher)connector).RemoveMessageCallback<TProtoBuffer>();
+            => connector.RemoveMessageCallback<TProtoBuffer>();
 
         /// <summary>
         /// Virtual so the channel queries can be overridden while the rest stays forwarded.
