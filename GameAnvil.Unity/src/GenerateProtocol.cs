@@ -29,8 +29,7 @@ namespace GameAnvil {
 
         internal static Com.Privilix.Gameanvil.Protocol.Sync GenerateDefaultSync(string prefabName) {
             // Only PrefabName is set; every other field keeps its protobuf default.
-            var result = new Com.Privilix.Gameanvil.Protocol.Sync {PrefabName = prefabName};
-            return result;
+            return new Com.Privilix.Gameanvil.Protocol.Sync {PrefabName = prefabName};
         }
     }
 }

@@ -540,23 +540,19 @@ namespace GameAnvil
             // a MultiTypeValue with no case set, which GetCustomProperty reads back as default(T).
             if (value is int)
             {
-                int intValue = (int)(object)value;
-                multiTypeValue.IntValue = intValue;
+                multiTypeValue.IntValue = (int)(object)value;
             }
             else if (value is float)
             {
-                float floatValue = (float)(object)value;
-                multiTypeValue.FloatValue = floatValue;
+                multiTypeValue.FloatValue = (float)(object)value;
             }
             else if (value is string)
             {
-                string stringValue = (string)(object)value;
-                multiTypeValue.StringValue = stringValue;
+                multiTypeValue.StringValue = (string)(object)value;
             }
             else if (value is bool)
             {
-                bool boolValue = (bool)(object)value;
-                multiTypeValue.BoolValue = boolValue;
+                multiTypeValue.BoolValue = (bool)(object)value;
             }
 
             return multiTypeValue;

@@ -108,9 +108,7 @@ namespace GameAnvil {
             }
 
             // Only the instance is returned. The cached prefab asset itself is never modified.
-            GameObject syncGO = UnityEngine.Object.Instantiate(prefab, position, rotation);
-
-            return syncGO;
+            return UnityEngine.Object.Instantiate(prefab, position, rotation);
         }
 
         /// <summary>
