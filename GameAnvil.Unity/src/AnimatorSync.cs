@@ -75,7 +75,7 @@ namespace GameAnvil {
         internal void AddSyncDataToSendMap(long syncId, Com.Privilix.Gameanvil.Protocol.Sync syncData) {
             // Indexer assignment overwrites any earlier entry for this sync id, so only the latest
             // data per frame is sent.
-            SyncStorage.sendSyncs[(syncId)] = syncData;
+            SyncStorage.sendSyncs[syncId] = syncData;
         }
 
         internal Com.Privilix.Gameanvil.Protocol.AnimatorSync GetUpdatedAnimatorData() {
