@@ -33,13 +33,13 @@ namespace GameAnvil
                 // hidden otherwise.
                 if (teleportEnabled.boolValue)
                 {
-                    var _bodyContainer = SyncGUI.ContainerBody(20);
+                    var distanceRect = SyncGUI.ContainerBody(20);
                     // Writing through the serialized property takes effect only once the
                     // serialized object applies its changes.
-                    teleportIfDistanceGreaterThan.floatValue = EditorGUI.FloatField(_bodyContainer, "Teleport if distance greater than", teleportIfDistanceGreaterThan.floatValue);
+                    teleportIfDistanceGreaterThan.floatValue = EditorGUI.FloatField(distanceRect, "Teleport if distance greater than", teleportIfDistanceGreaterThan.floatValue);
 
-                    var _bodyContainer2 = SyncGUI.ContainerBody(20);
-                    teleportIfAngleGreaterThan.floatValue = EditorGUI.FloatField(_bodyContainer2, "Teleport if angle greater than", teleportIfAngleGreaterThan.floatValue);
+                    var angleRect = SyncGUI.ContainerBody(20);
+                    teleportIfAngleGreaterThan.floatValue = EditorGUI.FloatField(angleRect, "Teleport if angle greater than", teleportIfAngleGreaterThan.floatValue);
                     serializedObject.ApplyModifiedProperties();
                 }
 
