@@ -8,7 +8,7 @@ namespace GameAnvil
     public class GameAnvilManagerEditor : Editor
     {
         [MenuItem("GameObject/GameAnvil/GameAnvilManager")]
-        public static void CreateSyncControllerGameObject(MenuCommand menuCommand)
+        public static void CreateGameAnvilManagerGameObject(MenuCommand menuCommand)
         {
             // Create a custom game object
             GameObject go = new GameObject("GameAnvilManager", typeof(GameAnvilManager));
