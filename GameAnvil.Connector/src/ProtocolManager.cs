@@ -59,9 +59,9 @@ namespace GameAnvil
             protocols = new Dictionary<FileDescriptor, int>();
             msgs = new Dictionary<int, MessageDescriptor>();
 
-            AddProtocol(-2, global::Com.Privilix.Gameanvilcore.Protocol.BaseReflection.Descriptor);
-            AddProtocol(-3, global::Com.Privilix.Gameanvilcore.Protocol.InternalReflection.Descriptor);
-            AddProtocol(-7, global::Com.Privilix.Gameanvilcore.Protocol.SynchronizeReflection.Descriptor);
+            AddProtocol(Internal.Defines.BASE_PROTOCOL_ID, global::Com.Privilix.Gameanvilcore.Protocol.BaseReflection.Descriptor);
+            AddProtocol(Internal.Defines.INTERNAL_PROTOCOL_ID, global::Com.Privilix.Gameanvilcore.Protocol.InternalReflection.Descriptor);
+            AddProtocol(Internal.Defines.SYNCHRONIZE_PROTOCOL_ID, global::Com.Privilix.Gameanvilcore.Protocol.SynchronizeReflection.Descriptor);
         }
 
         /// <summary>
@@ -211,7 +211,7 @@ namespace GameAnvil
         internal bool IsGameAnvilProtocol(int msgId)
         {
             var descId = GetDescId(msgId);
-            return (descId == -2 || descId == -3) && msgs.ContainsKey(msgId);
+            return (descId == Internal.Defines.BASE_PROTOCOL_ID || descId == Internal.Defines.INTERNAL_PROTOCOL_ID) && msgs.ContainsKey(msgId);
         }
 
         private int GetDescId(MessageDescriptor descriptor)
@@ -266,7 +266,7 @@ namespace GameAnvil
         /// </summary>
         internal int GetMsgIdWithCustomMsgId(int customMsgId)
         {
-            return GetMsgId(-1, customMsgId);
+            return GetMsgId(Internal.Defines.UNDEFINED_PROTOCOL_ID, customMsgId);
         }
 
         private int GetType(int msgId)
@@ -282,7 +282,7 @@ namespace GameAnvil
         {
             const int DESCRIPTOR_SERVICE_START = 11;
             int type = GetType(msgId);
-            int descId = ((msgId >> DESCRIPTOR_SERVICE_START) & 0x1ff);
+            int descId = ((msgId >> DESCRIPTOR_SERVICE_START) & Internal.Defines.MASK_DESC_ID);
             if (type > 0)
             {
                 descId *= -1;
@@ -292,7 +292,7 @@ namespace GameAnvil
 
         internal int GetMsgIndex(int msgId)
         {
-            return (msgId & 0x7ff);
+            return (msgId & Internal.Defines.MASK_MSG_INDEX);
         }
     }
 }
