@@ -37,7 +37,7 @@ namespace GameAnvil.Internal
         internal void ClearServiceIds()
         {
             serviceIds.Clear();
-            this.AddServiceId(string.Empty, 0);
+            this.AddServiceId(string.Empty, Defines.CONNECTION_SERVICE_ID);
         }
 
         /// <summary>
@@ -106,7 +106,7 @@ namespace GameAnvil.Internal
         /// </summary>
         internal UserAgent GetUserAgent(int serviceId, int subId)
         {
-            if (serviceId == 0)
+            if (serviceId == Defines.CONNECTION_SERVICE_ID)
             {
                 return null;
             }

@@ -132,7 +132,7 @@ namespace GameAnvil.Internal
                 Result = core.communicator.IsConnected(),
             };
             InternalPacket _packet = new InternalPacket(new Packet(_connect_packet));
-            _packet.getHeader().BaseHeader.ServiceId = 0;
+            _packet.getHeader().BaseHeader.ServiceId = Defines.CONNECTION_SERVICE_ID;
             _packet.getHeader().BaseHeader.Seq = connectSeq;
             
             core.communicator.EnqueueMessage(_packet);
@@ -163,7 +163,7 @@ namespace GameAnvil.Internal
                         Result = false,
                     };
                     InternalPacket _packet = new InternalPacket(new Packet(_connect_packet));
-                    _packet.getHeader().BaseHeader.ServiceId = 0;
+                    _packet.getHeader().BaseHeader.ServiceId = Defines.CONNECTION_SERVICE_ID;
                     _packet.getHeader().BaseHeader.Seq = _connect_seq;
 
                     core.communicator.EnqueueMessage(_packet);

@@ -174,7 +174,7 @@ namespace GameAnvil.Network
             }
 
             // Service id 0 marks a packet not bound to a service, so no login is required for it.
-            if (packet.GetServiceId() != 0 &&
+            if (packet.GetServiceId() != Internal.Defines.CONNECTION_SERVICE_ID &&
                 !core.agentManager.IsLoggedIn(core.agentManager.GetServiceName(packet.GetServiceId()), packet.GetSubId()) &&
                 !ProtocolManager.GetInstance().IsMessage(packet, LoginReq.Descriptor))
             {
@@ -210,7 +210,7 @@ namespace GameAnvil.Network
             // Frame layout is one header-length byte, two body-length bytes in big-endian order,
             // then the header and body; for example, a 300-byte body gives bytes 1 and 2 as 0x01
             // and 0x2C.
-            byte[] sendBuffer = new byte[3 + headerBytes.Length + bodyBytes.Length];
+            byte[] sendBuffer = new byte[(int)Protocol.FIXED_FIELD_SIZE + headerBytes.Length + bodyBytes.Length];
 
             // 1T를 header size로 사용. header size max 255
             sendBuffer[0] = (byte)headerBytes.Length;
@@ -226,8 +226,8 @@ namespace GameAnvil.Network
             // 3T번째에  0xFF로 and하여 하위 1바이트만
             sendBuffer[2] = (byte)(bodyBytes.Length & 0x00FF);
 
-            System.Buffer.BlockCopy(headerBytes, 0, sendBuffer, 3, headerBytes.Length);
-            System.Buffer.BlockCopy(bodyBytes, 0, sendBuffer, 3 + headerBytes.Length, bodyBytes.Length);
+            System.Buffer.BlockCopy(headerBytes, 0, sendBuffer, (int)Protocol.FIXED_FIELD_SIZE, headerBytes.Length);
+            System.Buffer.BlockCopy(bodyBytes, 0, sendBuffer, (int)Protocol.FIXED_FIELD_SIZE + headerBytes.Length, bodyBytes.Length);
 
             return new RequestObject(header, sendBuffer, timeout, callback);
         }

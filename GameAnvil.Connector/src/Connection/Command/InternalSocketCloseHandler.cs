@@ -53,7 +53,7 @@ namespace GameAnvil.Connection.Command
             // The result code goes both in the body and in the header error code; the handlers
             // read the header copy.
             internalPacket.getHeader().BaseHeader.ErrorCode = (Com.Privilix.Gameanvilcore.Protocol.ErrorCode)result;
-            internalPacket.getHeader().BaseHeader.ServiceId = 0;
+            internalPacket.getHeader().BaseHeader.ServiceId = Internal.Defines.CONNECTION_SERVICE_ID;
             // The connect sequence is used as the packet seq so the response finds the callback
             // registered for it.
             internalPacket.getHeader().BaseHeader.Seq = connectSeq;
