@@ -42,7 +42,7 @@ namespace GameAnvil.Internal
             // Received packets pass through EventTrigger, where a recorder can observe them and a
             // player can inject them.
             EventTrigger.ReceivePacket += ReceivePacket;
-            EventTrigger.SetPacketManagerSendEnable = (enable) => ForeachPackeckManagers((packetManager) => { packetManager.SetSendEnable(enable); });
+            EventTrigger.SetPacketManagerSendEnable = (enable) => ForeachPacketManagers((packetManager) => { packetManager.SetSendEnable(enable); });
         }
         
         public void Init()
@@ -396,7 +396,7 @@ namespace GameAnvil.Internal
 
         private void Sender()
         {
-            ForeachPackeckManagers((packetManager) => { packetManager.Sender(); });
+            ForeachPacketManagers((packetManager) => { packetManager.Sender(); });
         }
 
         private void Receiver()
@@ -420,17 +420,17 @@ namespace GameAnvil.Internal
         
         private void FlushNetworkQAction()
         {
-            ForeachPackeckManagers((packetManager) => {packetManager.FlushQueue();});
+            ForeachPacketManagers((packetManager) => {packetManager.FlushQueue();});
         }
 
         public void TimeoutAction()
         {
-            ForeachPackeckManagers((packetManager) => {packetManager.Timeout();});
+            ForeachPacketManagers((packetManager) => {packetManager.Timeout();});
         }
         
         private readonly System.Collections.Generic.List<PacketManager> packetManagers = new System.Collections.Generic.List<PacketManager>();
 
-        private void ForeachPackeckManagers(Action<PacketManager> action)
+        private void ForeachPacketManagers(Action<PacketManager> action)
         {
             if (action == null)
             {

@@ -23,7 +23,7 @@ namespace GameAnvil.Network
         private readonly Core core;
         private readonly PacketDispatcher packetDispatcher;
 
-        private int GetNextPacketSequnceID()
+        private int GetNextPacketSequenceID()
         {
             // Wraps from MAX_PACKET_SEQ (16383) back to 1, so a request sequence is never 0, which
             // Receive treats as a server push.
@@ -56,7 +56,7 @@ namespace GameAnvil.Network
             Validate(packet);
 
             int timeout = core.config.defaultReqestTimeout;
-            int seq = GetNextPacketSequnceID();
+            int seq = GetNextPacketSequenceID();
 
             RequestObject requestObject = MakeRequestObject(packet, targetType, seq, timeout, callback);
 
