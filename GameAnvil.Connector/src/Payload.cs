@@ -31,11 +31,11 @@ namespace GameAnvil
         public Packet GetPacket<T>() where T : IMessage
         {
             MessageDescriptor descriptor = (MessageDescriptor)typeof(T).GetProperty(DescriptorPropertyKey).GetValue(null, null);
-            for (int count = 0; count < payloads.Count; count++)
+            for (int i = 0; i < payloads.Count; i++)
             {
-                if (ProtocolManager.GetInstance().IsMessage(payloads[count], descriptor))
+                if (ProtocolManager.GetInstance().IsMessage(payloads[i], descriptor))
                 {
-                    return payloads[count];
+                    return payloads[i];
                 }
             }
             return null;
@@ -44,11 +44,11 @@ namespace GameAnvil
         public Packet GetPacket(int customMsgId)
         {
             int msgId = ProtocolManager.GetInstance().GetMsgIdWithCustomMsgId(customMsgId);
-            for (int count = 0; count < payloads.Count; count++)
+            for (int i = 0; i < payloads.Count; i++)
             {
-                if (payloads[count].GetMsgId() == msgId)
+                if (payloads[i].GetMsgId() == msgId)
                 {
-                    return payloads[count];
+                    return payloads[i];
                 }
             }
             return null;

@@ -35,7 +35,7 @@ namespace GameAnvil.Connection.Command
 
             // Set when any other logged-in user remains. Only then is a single user closed instead
             // of the connection.
-            bool bAllConnectionClear = false;
+            bool otherUserLoggedIn = false;
             UserAgent userAgent = null;
 
             foreach (UserAgent tmpUserAgent in core.agentManager.GetUserAgents())
@@ -56,14 +56,14 @@ namespace GameAnvil.Connection.Command
                     }
                     else
                     {
-                        bAllConnectionClear = true;
+                        otherUserLoggedIn = true;
                     }
                 }
             }
 
             // Example: two users logged in, one matching, gives a per-user close. One user only,
             // or no match, gives a full disconnect.
-            if (bAllConnectionClear && userAgent != null)
+            if (otherUserLoggedIn && userAgent != null)
             {
                 // UserAgent onForceCloseSession listener
                 if (userAgent.onSessionCloseInternalListeners != null)

@@ -40,12 +40,12 @@ namespace GameAnvil.User.Command
             core.logger.Info(String.Format("<< Response method called."));
 
             var errorCode = internalPacket.GetHeaderErrorCode();
-            var getAllChannelCountInfoRes = PacketHelper.GetMessage<GetChannelCountInfoRes>(internalPacket.getPacket());
+            var getChannelCountInfoRes = PacketHelper.GetMessage<GetChannelCountInfoRes>(internalPacket.getPacket());
 
             // The response may carry no channel entry; receivers then get null instead of a
             // ChannelCountInfo.
-            ChannelCountInfo channelCountInfo = ((getAllChannelCountInfoRes.ChannelCountInfo != null) ?
-                    new ChannelCountInfo(getAllChannelCountInfoRes.ChannelCountInfo.ChannelId, getAllChannelCountInfoRes.ChannelCountInfo.UserCount, getAllChannelCountInfoRes.ChannelCountInfo.RoomCount) : null);
+            ChannelCountInfo channelCountInfo = ((getChannelCountInfoRes.ChannelCountInfo != null) ?
+                    new ChannelCountInfo(getChannelCountInfoRes.ChannelCountInfo.ChannelId, getChannelCountInfoRes.ChannelCountInfo.UserCount, getChannelCountInfoRes.ChannelCountInfo.RoomCount) : null);
 
             var result = ToDefinesErrorCode<ResultCodeChannelCountInfo>(errorCode);
             return Dispatch(result, channelCountInfo, instantCallback);
