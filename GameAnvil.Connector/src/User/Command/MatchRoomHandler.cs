@@ -5,7 +5,6 @@ using GameAnvil.Network;
 using GameAnvil.User.Defines;
 using GameAnvil.User.Interface;
 using System;
-using ResultCodeMatchRoom2 = GameAnvil.Defines.ResultCodeMatchRoom;
 
 namespace GameAnvil.User.Command
 {
@@ -70,11 +69,11 @@ namespace GameAnvil.User.Command
 
             // The wire error code is mapped to the public result code before dispatch; the
             // server's own result code travels separately as userResultCode.
-            ResultCodeMatchRoom2 resultCode = ToDefinesErrorCode<ResultCodeMatchRoom2>(errorCode);
+            ResultCodeMatchRoom resultCode = ToDefinesErrorCode<ResultCodeMatchRoom>(errorCode);
             return Dispatch(resultCode, body.ResultCode, body.RoomId, body.RoomName, body.Created, body.Payload.ToGameAnvilPayload(), instantCallback);
         }
 
-        private bool Dispatch(ResultCodeMatchRoom2 resultCode, int userResultCode, int roomId, string roomName, bool created, Payload payload, Delegate instantCallback)
+        private bool Dispatch(ResultCodeMatchRoom resultCode, int userResultCode, int roomId, string roomName, bool created, Payload payload, Delegate instantCallback)
         {
             // Internal listeners always run first and never count toward the return value, so
             // library state hooks see every reply even when no user code listens.
@@ -112,7 +111,7 @@ namespace GameAnvil.User.Command
             {
                 // Errors reuse the normal dispatch path with zeroed room fields and an empty
                 // payload, so callbacks must not treat roomId 0 as a real room.
-                if (Dispatch(ToResultCode<ResultCodeMatchRoom2>(errorCode), 0, 0, "", false, new Payload(), instantCallback) == false)
+                if (Dispatch(ToResultCode<ResultCodeMatchRoom>(errorCode), 0, 0, "", false, new Payload(), instantCallback) == false)
                 {
                     core.logger.Error(string.Format("There is no listeners for command {0}. error is ignored.", GetCommand()));
                 }
