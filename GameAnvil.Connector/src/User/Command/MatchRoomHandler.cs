@@ -62,7 +62,7 @@ namespace GameAnvil.User.Command
 
             // Only a zero header error code marks the room as joined; on failure the agent's room
             // state is left as it was.
-            if (errorCode == 0)
+            if (errorCode == Com.Privilix.Gameanvilcore.Protocol.ErrorCode.Success)
             {
                 userAgent.SetJoinRoom(true, body.RoomId);
             }

@@ -34,7 +34,7 @@ namespace GameAnvil.User.Command
 			userAgent.SetPartyMatchInProgress(false);
 
 			// The room is recorded as joined only on a zero error code.
-			if (errorCode == 0)
+			if (errorCode == Com.Privilix.Gameanvilcore.Protocol.ErrorCode.Success)
 			{
 				userAgent.SetJoinRoom(true, body.RoomId);
 			}

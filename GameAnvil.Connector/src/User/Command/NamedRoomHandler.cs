@@ -53,7 +53,7 @@ namespace GameAnvil.User.Command
 
 			// The room is marked joined only on a zero header error code; the reply tells via
 			// created whether it was newly made.
-			if (errorCode == 0)
+			if (errorCode == Com.Privilix.Gameanvilcore.Protocol.ErrorCode.Success)
 			{
 				userAgent.SetJoinRoom(true, body.RoomId);
 			}
