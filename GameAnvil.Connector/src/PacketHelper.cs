@@ -30,7 +30,7 @@ namespace GameAnvil
             // enumeration order.
             MultiMessage message = new MultiMessage();
             message.Payload.AddRange(packets.ToBasePayloads());
-            return new Packet((IMessage) message);
+            return new Packet(message);
         }
 
         public static T GetMessage<T>(this Packet packet) where T: IMessage =>

@@ -20,22 +20,22 @@ namespace GameAnvil
             {
                 // A handler that is both a request and a send handler adds two ids; if they are
                 // equal, Add throws.
-                CommandHandlerByMsgId.Add((handler as IRequestHandler).GetRequestMsgId(), (CommandHandler)handler);
+                CommandHandlerByMsgId.Add((handler as IRequestHandler).GetRequestMsgId(), handler);
             }
             if (handler is ISendHandler)
             {
-                CommandHandlerByMsgId.Add((handler as ISendHandler).GetSendMsgId(), (CommandHandler)handler);
+                CommandHandlerByMsgId.Add((handler as ISendHandler).GetSendMsgId(), handler);
             }
 
             // Response wins over receive: a handler implementing both is registered under its
             // response id only, so its receive id does not reach it.
             if (handler is IResponseHandler)
             {
-                CommandHandlerByMsgId.Add((handler as IResponseHandler).GetResponseMsgId(), (CommandHandler)handler);
+                CommandHandlerByMsgId.Add((handler as IResponseHandler).GetResponseMsgId(), handler);
             }
             else if (handler is IReceiveHandler)
             {
-                CommandHandlerByMsgId.Add((handler as IReceiveHandler).GetReceiveMsgId(), (CommandHandler)handler);
+                CommandHandlerByMsgId.Add((handler as IReceiveHandler).GetReceiveMsgId(), handler);
             }
         }
 

@@ -175,7 +175,7 @@ namespace GameAnvil.Connection.Command
 		    {
 			    if (!dispatchResult((DelConnectionOnConnect) instantCallback, errorCode == GameAnvil.Defines.ErrorCode.SUCCESS ? ResultCodeConnect.CONNECT_SUCCESS : ResultCodeConnect.CONNECT_FAIL))
 			    {
-				    core.logger.Error(string.Format("There is no listeners for command {0}. error is ignored.", (object)Commands.CONNECT));
+				    core.logger.Error(string.Format("There is no listeners for command {0}. error is ignored.", Commands.CONNECT));
 			    }
 		    }
 		    else
