@@ -41,11 +41,11 @@ namespace GameAnvil.Internal
                 // Input larger than the free space is copied in chunks; each chunk is parsed to
                 // free room before the next copy.
                 int copyLength = Math.Min(receiveBytesLength, receiveBuffer.Length - writeIndex);
-                fixed (byte* p = receiveBytes.Array)
-                fixed (byte* p2 = receiveBuffer) {
+                fixed (byte* src = receiveBytes.Array)
+                fixed (byte* dst = receiveBuffer) {
                     // If the buffer is full and ReceiveInternal cannot consume a frame, copyLength
                     // stays 0 and this loop never advances.
-                    Buffer.MemoryCopy(p + offset, p2 + writeIndex, receiveBuffer.Length - writeIndex, copyLength);
+                    Buffer.MemoryCopy(src + offset, dst + writeIndex, receiveBuffer.Length - writeIndex, copyLength);
                 }
                 writeIndex += copyLength;
                 offset += copyLength;
@@ -82,14 +82,13 @@ namespace GameAnvil.Internal
 
             //[PacketFormat]First byte - Header length
             int index = 0;
-            var array = receiveBuffer;
-            int headerSize = array[index]; //header length
+            int headerSize = receiveBuffer[index]; //header length
             index++;
 
             //[PacketFormat]2, 3 bytes - Body length
-            int bodySize = array[index] * 256; //body 길이
+            int bodySize = receiveBuffer[index] * 256; //body 길이
             index++;
-            bodySize += array[index];
+            bodySize += receiveBuffer[index];
             index++;
 
             int packetSize = 3 + headerSize + bodySize; //[PacketFormat] Packet Size
@@ -101,24 +100,24 @@ namespace GameAnvil.Internal
             }
 
             //[PacketFormat] 4 ~ - byte - Convert Header Size -> Header
-            Header header = Header.Parser.ParseFrom(array, index, headerSize);
+            Header header = Header.Parser.ParseFrom(receiveBuffer, index, headerSize);
             index += headerSize;
 
             //[PacketFormat] (#(Header Size)+3) ~ - byte - Copy Body rawdata for making ByteArrayPacket. ByteArrayPacket isn't deserialized.
             var bodyBuffer = new byte[bodySize];
             unsafe
             {
-                fixed (byte* src = array)
+                fixed (byte* src = receiveBuffer)
                 fixed (byte* dst = bodyBuffer) {
                     // The body is copied into its own array so that compacting the buffer later
                     // cannot corrupt it.
                     Buffer.MemoryCopy(/*ptr=*/src + index, dst, bodyBuffer.Length, bodySize);
                 }
             }
-            var p = new ByteArrayPacket(header.MsgId, new ArraySegment<byte>(bodyBuffer), header.DecompressSize);
+            var packet = new ByteArrayPacket(header.MsgId, new ArraySegment<byte>(bodyBuffer), header.DecompressSize);
 
             //수신한 메시지(GameAnvilMessage)를 queue에 넣는다.
-            EnqueueMessage(new InternalPacket(header, p));
+            EnqueueMessage(new InternalPacket(header, packet));
             
             //남은 receiveBytesLength가 0이 아니면(데이터가 남아있으면)
             int remainByteCount = receiveBytesLength - packetSize;
@@ -126,8 +125,8 @@ namespace GameAnvil.Internal
             // index 0.
             writeIndex = remainByteCount;
             if (remainByteCount > 0) {
-                fixed (byte* p2 = receiveBuffer) {
-                    Buffer.MemoryCopy(p2 + packetSize, p2, receiveBuffer.Length, remainByteCount);
+                fixed (byte* buffer = receiveBuffer) {
+                    Buffer.MemoryCopy(buffer + packetSize, buffer, receiveBuffer.Length, remainByteCount);
                 }
 
                 // Calls itself again to parse the next frame; the recursion depth grows with the
@@ -155,15 +154,15 @@ namespace GameAnvil.Internal
         public async Task<InternalPacket> GetNextMessage()
         {
             // Waits at most about 10 × 50 ms = 500 ms before returning null.
-            if (msgQueue.TryDequeue(out InternalPacket pbObject)) {
-                return pbObject;
+            if (msgQueue.TryDequeue(out InternalPacket packet)) {
+                return packet;
             }
             else {
                 //queue에 객체가 없으면 최대 10번, 50ms간격으로 객체 요청을 재시도한다. 이후 객체가 없으면 null을 반환
                 for (int i = 0; i < 10; i++) {
                     await Task.Delay(50);
-                    if (msgQueue.TryDequeue(out pbObject)) {
-                        return pbObject;
+                    if (msgQueue.TryDequeue(out packet)) {
+                        return packet;
                     }
                 }
                 return null;
