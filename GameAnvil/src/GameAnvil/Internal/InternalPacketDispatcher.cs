@@ -36,21 +36,21 @@ namespace GameAnvil.Internal
         protected void SetInternalCallback<TProtoBuffer>(Func<ErrorCode, TProtoBuffer, Task> callback)
             where TProtoBuffer : class, IMessage, new()
         {
-            var kind = new TProtoBuffer().Descriptor;
+            var descriptor = new TProtoBuffer().Descriptor;
             // If parsing fails, the exception goes to the connector and the callback still runs
             // with an empty message, so the error code still reaches it.
-            packetReceiveCallback[kind] = internalPacket =>
+            packetReceiveCallback[descriptor] = internalPacket =>
             {
-                TProtoBuffer tmp;
+                TProtoBuffer message;
                 try {
-                    tmp = internalPacket.ToProtoBufferMessage<TProtoBuffer>();
+                    message = internalPacket.ToProtoBufferMessage<TProtoBuffer>();
                 }
                 catch (Exception e) {
                     connector?.ReceiveException(e);
-                    tmp = new TProtoBuffer();
+                    message = new TProtoBuffer();
                 }
 
-                return callback.Invoke(internalPacket.ErrorCode, tmp);
+                return callback.Invoke(internalPacket.ErrorCode, message);
             };
         }
 

@@ -45,9 +45,9 @@ namespace GameAnvil.Internal.Packets
         public override T ToProtoBufferMessage<T>()
         {
             var decompressSegment = PacketUtil.Decompress(buffer, decompressSize);
-            var tobeMessage = new T();
-            tobeMessage.MergeFrom((ReadOnlySpan<byte>) decompressSegment);
-            return tobeMessage;
+            var message = new T();
+            message.MergeFrom((ReadOnlySpan<byte>) decompressSegment);
+            return message;
         }
 
         /// <summary>

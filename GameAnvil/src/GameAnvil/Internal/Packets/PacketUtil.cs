@@ -59,10 +59,10 @@ namespace GameAnvil.Internal.Packets
                 throw new ArgumentException($"length {srcBuffer.Count} is must 0 < length < 2113929216");
             }
 
-            var array = new byte[maximumOutputSize];
-            var rst = LZ4Codec.Encode(srcBuffer.Array, srcBuffer.Offset, srcBuffer.Count, array, 0, array.Length, LZ4Level.L00_FAST);
+            var compressed = new byte[maximumOutputSize];
+            var compressedLength = LZ4Codec.Encode(srcBuffer.Array, srcBuffer.Offset, srcBuffer.Count, compressed, 0, compressed.Length, LZ4Level.L00_FAST);
             // The segment is trimmed to the encoded length; the rest of the array is unused slack.
-            return new ArraySegment<byte>(array, 0, rst);
+            return new ArraySegment<byte>(compressed, 0, compressedLength);
         }
     }
 }
