@@ -119,18 +119,18 @@ namespace GameAnvil.Internal
 
             //인증되지 않은 state : 인증 메시지를 전송하는 state. 다른게 들어오면 wrong state exception.
             if (!connector.IsAuthenticated && !GameAnvilProtocolManager.IsMessage(packet, AuthenticationReq.Descriptor)) {
-                var e = "Connection agent not authenticated.(messageName=" + packet.MsgName + ")";
-                GameAnvilLogger.Error(e);
-                throw new NotAuthenticated(e);
+                var message = "Connection agent not authenticated.(messageName=" + packet.MsgName + ")";
+                GameAnvilLogger.Error(message);
+                throw new NotAuthenticated(message);
             }
 
             //로그인 되지 않은 state : userAgentId가 있으면서 로그인 메시지를 전송하지 않는 state. 다른게 들어오면 wrong state exception.
             if (packet.ServiceId != connectionServiceId
                 && !connector.Users.IsLoggedIn(packet.ServiceId, packet.SubId)
                 && !GameAnvilProtocolManager.IsMessage(packet, LoginReq.Descriptor)) {
-                var e = "User agent not logged in.(messageName=" + packet.MsgName + ")";
-                GameAnvilLogger.Error(e);
-                throw new NotLoggedIn(e);
+                var message = "User agent not logged in.(messageName=" + packet.MsgName + ")";
+                GameAnvilLogger.Error(message);
+                throw new NotLoggedIn(message);
             }
             return clientSocket;
         }
