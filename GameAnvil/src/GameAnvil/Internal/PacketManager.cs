@@ -208,7 +208,6 @@ namespace GameAnvil.Internal
             // Awaiting the TaskCompletionSource directly surfaces the original exception rather
             // than an aggregate.
             TaskCompletionSource<InternalPacket> tcs = new(); //for exception unwrapping
-            Task<InternalPacket> t = tcs.Task;
             try {
                 // Seq is set on the header before serialization so that the reply can be matched
                 // in OnReply.
@@ -227,10 +226,10 @@ namespace GameAnvil.Internal
                     clientSocket.Send(streamToNic, 0, streamToNic.Length);
 
                     if (timeoutMillis > -1) {
-                        return await t.WithTimeout(timeoutMillis, token);
+                        return await tcs.Task.WithTimeout(timeoutMillis, token);
                     }
                     else {
-                        return await t;
+                        return await tcs.Task;
                     }
                 }
             }
