@@ -546,10 +546,10 @@ namespace GameAnvil
             var response = internalPacket.ToProtoBufferMessage<Protocol.GetChannelListRes>();
             var errorCode = (ResultCodeChannelList) internalPacket.ErrorCode;
 
-            var field = response.ChannelList;
-            if (field != null)
+            var channelList = response.ChannelList;
+            if (channelList != null)
             {
-                return Result.New(errorCode, new List<string>(field));
+                return Result.New(errorCode, new List<string>(channelList));
             }
 
             return Result.New(errorCode, new List<string>());
@@ -820,9 +820,9 @@ namespace GameAnvil
 
         private void SendPing()
         {
-            var timeout = GameAnvilConfig.PingIntervalMillis;
+            var pingInterval = GameAnvilConfig.PingIntervalMillis;
             // A ping interval of zero turns keep-alive pings off.
-            if (timeout == 0)
+            if (pingInterval == 0)
             {
                 return;
             }
@@ -836,7 +836,7 @@ namespace GameAnvil
             // With a 5000 ms interval and the last ping at 10000, the next goes out on the first
             // pass at or after 15000. The start value is the construction time, so the first ping
             // can follow login at once if the connector sat idle.
-            if (now - lastSendPingTime >= timeout)
+            if (now - lastSendPingTime >= pingInterval)
             {
                 Ping();
                 lastSendPingTime = now;
