@@ -78,7 +78,7 @@ public class ProtocolManagerTests
         payload.Add(packet);
 
         Assert.Equal(-1, GameAnvilProtocolManager.GetDescId(packet.GetMsgId()));
-        Assert.True(GameAnvilProtocolManager.isMsgIdWithCustomMsgId(packet.GetMsgId()));
+        Assert.True(GameAnvilProtocolManager.IsMsgIdWithCustomMsgId(packet.GetMsgId()));
         Assert.False(GameAnvilProtocolManager.IsGameAnvilProtocol(packet.GetMsgId()));
         Assert.Equal(new byte[] { 1, 2, 3 }, payload.GetPacket(7).ToByteString().ToByteArray());
         Assert.Null(payload.GetPacket(8));

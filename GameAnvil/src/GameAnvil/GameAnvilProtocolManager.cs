@@ -177,7 +177,7 @@ namespace GameAnvil
              return idMessageDescriptorMap.ContainsKey(msgId);
          }
 
-         internal static bool isMsgIdWithCustomMsgId(int msgId)
+         internal static bool IsMsgIdWithCustomMsgId(int msgId)
          {
              var descId = GetDescId(msgId);
 

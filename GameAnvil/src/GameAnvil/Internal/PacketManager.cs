@@ -71,7 +71,7 @@ namespace GameAnvil.Internal
             }
 
             // Custom IDs are dispatched by number, since they have no protobuf descriptor.
-            if (GameAnvilProtocolManager.isMsgIdWithCustomMsgId(packet.MsgId)) {
+            if (GameAnvilProtocolManager.IsMsgIdWithCustomMsgId(packet.MsgId)) {
                 await dispatcher.DoDispatch(packet.MsgId, packet);
             }
             else {
