@@ -188,11 +188,11 @@ namespace GameAnvil
         /// </summary>
         internal IEnumerable<Com.Privilix.Gameanvil.Protocol.Payload> ToBasePayloads()
         {
-            foreach (var p in payloads) {
-                if (!string.IsNullOrEmpty(p.MsgName)) {
-                    if (GameAnvilProtocolManager.TryGetMsgId(p.MsgName, out int id)) {
-                        p.MsgId = id;
-                        p.MsgName = "";
+            foreach (var payload in payloads) {
+                if (!string.IsNullOrEmpty(payload.MsgName)) {
+                    if (GameAnvilProtocolManager.TryGetMsgId(payload.MsgName, out int id)) {
+                        payload.MsgId = id;
+                        payload.MsgName = "";
                     }
                 }
             }
