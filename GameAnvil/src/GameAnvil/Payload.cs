@@ -199,15 +199,14 @@ namespace GameAnvil
             return payloads;
         }
 
-        private static Com.Privilix.Gameanvil.Protocol.Payload Convert(Packet p)
+        private static Com.Privilix.Gameanvil.Protocol.Payload Convert(Packet packet)
         {
-            var p2 = (AbstractPacket)p;
             return new Com.Privilix.Gameanvil.Protocol.Payload
             {
-                MsgId = p2.GetMsgId(),
-                MsgName = p2.GetMsgName(),
-                Data = p2.ToByteString(),
-                DecompressSize = p2.GetDecompressSize()
+                MsgId = packet.GetMsgId(),
+                MsgName = packet.GetMsgName(),
+                Data = packet.ToByteString(),
+                DecompressSize = packet.GetDecompressSize()
             };
         }
     }
