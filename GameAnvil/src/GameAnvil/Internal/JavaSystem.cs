@@ -11,7 +11,7 @@ namespace GameAnvil.Internal
         {
             // Milliseconds since the Unix epoch: one tick is 100 ns, so dividing by 10000 gives
             // ms.
-            return (DateTime.UtcNow.Ticks - new DateTime(1970, 1, 1).Ticks) / 10000;
+            return (DateTime.UtcNow.Ticks - new DateTime(1970, 1, 1).Ticks) / TimeSpan.TicksPerMillisecond;
         }
     }
 }

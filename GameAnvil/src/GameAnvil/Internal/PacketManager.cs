@@ -183,7 +183,7 @@ namespace GameAnvil.Internal
             int timeoutMillis = GameAnvilConfig.DefaultRequestTimeoutMillis;
             // A cancellable token disables the default timeout, so only the token ends the wait.
             if (token.CanBeCanceled) {
-                timeoutMillis = -1;
+                timeoutMillis = Timeout.Infinite;
             }
 
             var internalPacket = await Request(reqInternalPacket, timeoutMillis, token);
@@ -194,7 +194,7 @@ namespace GameAnvil.Internal
         {
             int timeoutMillis = GameAnvilConfig.DefaultRequestTimeoutMillis;
             if (token.CanBeCanceled) {
-                timeoutMillis = -1;
+                timeoutMillis = Timeout.Infinite;
             }
             var internalPacket = await Request(reqInternalPacket, timeoutMillis, token);
             return PacketForConnectorUser(internalPacket);
@@ -225,7 +225,7 @@ namespace GameAnvil.Internal
 
                     clientSocket.Send(streamToNic, 0, streamToNic.Length);
 
-                    if (timeoutMillis > -1) {
+                    if (timeoutMillis > Timeout.Infinite) {
                         return await tcs.Task.WithTimeout(timeoutMillis, token);
                     }
                     else {
