@@ -210,8 +210,8 @@ namespace GameAnvil
          /// </summary>
          private static int GetMsgId(int descId, int msgIndex)
          {
-             var descIdLowPriority = descId < 0 ? 1 : 0;
-             return (descIdLowPriority << 20) + (Math.Abs(descId) << 11) + msgIndex;
+             var negativeFlag = descId < 0 ? 1 : 0;
+             return (negativeFlag << 20) + (Math.Abs(descId) << 11) + msgIndex;
          }
 
          internal static int GetMsgId(MessageDescriptor descriptor)
